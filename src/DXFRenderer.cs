@@ -1098,6 +1098,7 @@ namespace ePlanos
 				}
 			}
 
+			int nOff = X.Count; // Índice del primer elemento de este tipo.
 			n = m_LwPolygons[LayerIdx].Count;
 			for (i = 0; i < n; i++)
 			{
@@ -1113,13 +1114,13 @@ namespace ePlanos
 				{
 					x1 = m_LwPolygons[LayerIdx][i].Vertexes[k].Location.X - m_nMinX;
 					y1 = m_LwPolygons[LayerIdx][i].Vertexes[k].Location.Y - m_nMinY;
-					X[i].Add(x1);
-					Y[i].Add(y1);
+					X[nOff + i].Add(x1);
+					Y[nOff + i].Add(y1);
 
-					if (x1 < MinX[i])	MinX[i] = x1;
-					if (y1 < MinY[i])	MinY[i] = y1;
-					if (x1 > MaxX[i])	MaxX[i] = x1;
-					if (y1 > MaxY[i])	MaxY[i] = y1;
+					if (x1 < MinX[nOff + i])	MinX[nOff + i] = x1;
+					if (y1 < MinY[nOff + i])	MinY[nOff + i] = y1;
+					if (x1 > MaxX[nOff + i])	MaxX[nOff + i] = x1;
+					if (y1 > MaxY[nOff + i])	MaxY[nOff + i] = y1;
 				}
 			}
         }
@@ -1171,6 +1172,7 @@ namespace ePlanos
 				if (y1 > MaxY[i])	MaxY[i] = y1;
 			}
 
+			int nOff = X.Count; // Índice del primer elemento de este tipo.
 			n = m_Polylines[LayerIdx].Count;
 			for (i = 0; i < n; i++)
 			{
@@ -1186,16 +1188,17 @@ namespace ePlanos
 				{
 					x1 = m_Polylines[LayerIdx][i].Vertexes[k].Location.X - m_nMinX;
 					y1 = m_Polylines[LayerIdx][i].Vertexes[k].Location.Y - m_nMinY;
-					X[i].Add(x1);
-					Y[i].Add(y1);
+					X[nOff + i].Add(x1);
+					Y[nOff + i].Add(y1);
 
-					if (x1 < MinX[i])	MinX[i] = x1;
-					if (y1 < MinY[i])	MinY[i] = y1;
-					if (x1 > MaxX[i])	MaxX[i] = x1;
-					if (y1 > MaxY[i])	MaxY[i] = y1;
+					if (x1 < MinX[nOff + i])	MinX[nOff + i] = x1;
+					if (y1 < MinY[nOff + i])	MinY[nOff + i] = y1;
+					if (x1 > MaxX[nOff + i])	MaxX[nOff + i] = x1;
+					if (y1 > MaxY[nOff + i])	MaxY[nOff + i] = y1;
 				}
 			}
 
+			nOff = X.Count; // Índice del primer elemento de este tipo.
 			n = m_LwPolylines[LayerIdx].Count;
 			for (i = 0; i < n; i++)
 			{
@@ -1211,13 +1214,13 @@ namespace ePlanos
 				{
 					x1 = m_LwPolylines[LayerIdx][i].Vertexes[k].Location.X - m_nMinX;
 					y1 = m_LwPolylines[LayerIdx][i].Vertexes[k].Location.Y - m_nMinY;
-					X[i].Add(x1);
-					Y[i].Add(y1);
+					X[nOff + i].Add(x1);
+					Y[nOff + i].Add(y1);
 
-					if (x1 < MinX[i])	MinX[i] = x1;
-					if (y1 < MinY[i])	MinY[i] = y1;
-					if (x1 > MaxX[i])	MaxX[i] = x1;
-					if (y1 > MaxY[i])	MaxY[i] = y1;
+					if (x1 < MinX[nOff + i])	MinX[nOff + i] = x1;
+					if (y1 < MinY[nOff + i])	MinY[nOff + i] = y1;
+					if (x1 > MaxX[nOff + i])	MaxX[nOff + i] = x1;
+					if (y1 > MaxY[nOff + i])	MaxY[nOff + i] = y1;
 				}
 			}
 

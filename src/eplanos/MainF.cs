@@ -6,6 +6,7 @@ using System.Drawing;
 using netDxf;
 using netDxf.Entities;
 using netDxf.Tables;
+using Point = System.Drawing.Point;
 
 namespace ePlanos
 {
