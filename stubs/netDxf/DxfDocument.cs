@@ -187,7 +187,9 @@ namespace netDxf
                         Value = sbText.ToString(),
                         Height = Num(Find(Codes, Values, From, To, 40, "1")),
                         RectangleWidth = Num(Find(Codes, Values, From, To, 41, "0")),
-                        Rotation = Num(Find(Codes, Values, From, To, 50, "0")),
+                        // El giro viene en radianes (50) o como vector de dirección (11, 21):
+                        Rotation = Find(Codes, Values, From, To, 50, null) != null ? Num(Find(Codes, Values, From, To, 50, "0")) * 180 / Math.PI :
+                            Math.Atan2(Num(Find(Codes, Values, From, To, 21, "0")), Num(Find(Codes, Values, From, To, 11, "1"))) * 180 / Math.PI,
                         AttachmentPoint = (MTextAttachmentPoint)(int)Num(Find(Codes, Values, From, To, 71, "1")),
                         Style = GetStyle(Find(Codes, Values, From, To, 7, "Standard"), true)
                     };
@@ -347,7 +349,7 @@ namespace netDxf
                         Write(w, 3, sText.Substring(0, 250));
                     Write(w, 1, sText);
                     Write(w, 7, M.Style.Name);
-                    Write(w, 50, M.Rotation);
+                    Write(w, 50, M.Rotation * Math.PI / 180);
                     break;
 
                 case "LWPOLYLINE":
