@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using System.ComponentModel;
+using System.Drawing;
 using System.Windows.Forms;
 using Xunit;
 
@@ -64,6 +64,34 @@ namespace ePlanos.Tests
 
                 Boxes = Plano.AnsweringBoxes(DialogResult.OK, () => Plano.Call(MF, "Help_AboutMI_Click", null, System.EventArgs.Empty));
                 Assert.StartsWith("ePlanos, Versión 1.7", Boxes[0]);
+            }
+        }
+
+        [Fact]
+        public void J7_InfoPanel_ButtonsAndDragResize()
+        {
+            Plano.NewWorkDir();
+            using (MainF MF = new MainF())
+            {
+                SizeablePanel InfoP = Plano.Get<SizeablePanel>(MF, "InfoP");
+                DrawPanel MainDP = Plano.Get<DrawPanel>(MF, "MainDP");
+
+                Plano.Call(MF, "Info_MaxB_Click", null, System.EventArgs.Empty);
+                Assert.Equal(MainDP.Size, InfoP.Size);
+                Plano.Call(MF, "Info_HorzB_Click", null, System.EventArgs.Empty);
+                Assert.Equal(new Size(MainDP.Width, MainDP.Height / 3), InfoP.Size);
+                Plano.Call(MF, "Info_MinB_Click", null, System.EventArgs.Empty);
+                Assert.Equal(new Size(25, 150), InfoP.Size);
+
+                // Arrastrar el borde derecho 100 píxeles lo ensancha:
+                int nX = InfoP.ClientSize.Width - 2;
+                Plano.Call(InfoP, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, nX, 40, 0));
+                Plano.Call(InfoP, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, nX + 100, 40, 0));
+                Plano.Call(InfoP, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, nX + 100, 40, 0));
+                Assert.Equal(new Size(125, 150), InfoP.Size);
+
+                Plano.Call(MF, "Info_CloseB_Click", null, System.EventArgs.Empty);
+                Assert.False(InfoP.Visible);
             }
         }
 

@@ -121,6 +121,16 @@ namespace ePlanos.Tests
             Assert.False(bNext);
             Rend.SetZoom_Next(out bPrev, out bNext);
             Assert.False(bNext);
+
+            // Rueda y movimiento del ratón sobre el panel: la escala y las coordenadas en la barra de estado.
+            DrawPanel DP = Plano.Get<DrawPanel>(Rend, "m_DrawDP");
+            ToolStripStatusLabel ScaleSL = Plano.Get<ToolStripStatusLabel>(Rend, "m_ScaleSL");
+            string sScale = ScaleSL.Text;
+            Plano.Call(DP, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 400, 300, 120));
+            Assert.StartsWith("Escala: (1 : ", ScaleSL.Text);
+            Assert.NotEqual(sScale, ScaleSL.Text);
+            Plano.Call(DP, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 400, 300, 0));
+            Assert.StartsWith("Coordenadas: (5000", Plano.Get<ToolStripStatusLabel>(Rend, "m_CoordsSL").Text);
         }
 
         [Fact]
