@@ -734,10 +734,10 @@ namespace ePlanos
 			if (!m_bIsOpen)
 				return;
 
+			ClearCurves();
 			if (!File.Exists(m_sCurvesFileName))
 				return;
 
-			ClearCurves();
 			// Los curves, originales, se hicieron en m'ilímetros:
 
 			string[] paFields;

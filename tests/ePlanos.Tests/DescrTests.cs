@@ -116,6 +116,15 @@ namespace ePlanos.Tests
             Assert.Equal(0, RedPixels(DP));
             Rend.LoadCurves();
             Assert.True(RedPixels(DP) > 20);
+
+            // Con Ver > Curvas, al elegir un predio sin curvas no quedan las del anterior:
+            Rend.m_sCurvesFileName = Path.Combine(sDir, "plano", "MZ-A_2.crv");
+            Assert.False(File.Exists(Rend.m_sCurvesFileName));
+            Rend.LoadCurves();
+            Assert.Equal(0, RedPixels(DP));
+
+            Rend.m_sCurvesFileName = Path.Combine(sDir, "plano", "MZ-B_2.crv");
+            Rend.LoadCurves();
             Rend.ClearCurves();
             Assert.Equal(0, RedPixels(DP));
         }
