@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Text;
 using Xunit;
 
@@ -34,7 +35,7 @@ namespace ePlanos.Tests
 
             string sOut = Path.Combine(sDir, "plano");
             Assert.Equal(new[] { "MZ-A_1.txt", "MZ-A_2.txt", "MZ-B_1.txt", "MZ-B_2.crv", "MZ-B_2.txt" },
-                Array.ConvertAll(Directory.GetFiles(sOut), Path.GetFileName).OrderBy());
+                Directory.GetFiles(sOut).Select(Path.GetFileName).OrderBy(s => s, StringComparer.Ordinal));
 
             string sA1 = Read(Path.Combine(sOut, "MZ-A_1.txt"));
             Assert.StartsWith("PREDIO 1 DE MZ-A.", sA1);
@@ -200,16 +201,6 @@ namespace ePlanos.Tests
             Assert.Equal(new[] { 2, 3 }, End);
             Assert.Equal(10, R[0], 6);
             Assert.Equal(0, R[1]);
-        }
-    }
-
-    static class Ext
-    {
-        public static string[] OrderBy(this string[] Items)
-        {
-            string[] Copy = (string[])Items.Clone();
-            Array.Sort(Copy, StringComparer.Ordinal);
-            return Copy;
         }
     }
 }
