@@ -1275,6 +1275,7 @@ namespace ePlanos
 				if (y1 > MaxY[i])	MaxY[i] = y1;
 			}
 
+			int nOff = X.Count; // Índice del primer elemento de este tipo.
 			n = m_Polylines[LayerIdx].Count;
 			for (i = 0; i < n; i++)
 			{
@@ -1291,16 +1292,17 @@ namespace ePlanos
 				{
 					x1 = m_Polylines[LayerIdx][i].Vertexes[k].Location.X - m_nMinX;
 					y1 = m_Polylines[LayerIdx][i].Vertexes[k].Location.Y - m_nMinY;
-					X[i].Add(x1);
-					Y[i].Add(y1);
+					X[nOff + i].Add(x1);
+					Y[nOff + i].Add(y1);
 
-					if (x1 < MinX[i])	MinX[i] = x1;
-					if (y1 < MinY[i])	MinY[i] = y1;
-					if (x1 > MaxX[i])	MaxX[i] = x1;
-					if (y1 > MaxY[i])	MaxY[i] = y1;
+					if (x1 < MinX[nOff + i])	MinX[nOff + i] = x1;
+					if (y1 < MinY[nOff + i])	MinY[nOff + i] = y1;
+					if (x1 > MaxX[nOff + i])	MaxX[nOff + i] = x1;
+					if (y1 > MaxY[nOff + i])	MaxY[nOff + i] = y1;
 				}
 			}
 
+			nOff = X.Count; // Índice del primer elemento de este tipo.
 			n = m_LwPolylines[LayerIdx].Count;
 			for (i = 0; i < n; i++)
 			{
@@ -1317,16 +1319,17 @@ namespace ePlanos
 				{
 					x1 = m_LwPolylines[LayerIdx][i].Vertexes[k].Location.X - m_nMinX;
 					y1 = m_LwPolylines[LayerIdx][i].Vertexes[k].Location.Y - m_nMinY;
-					X[i].Add(x1);
-					Y[i].Add(y1);
+					X[nOff + i].Add(x1);
+					Y[nOff + i].Add(y1);
 
-					if (x1 < MinX[i])	MinX[i] = x1;
-					if (y1 < MinY[i])	MinY[i] = y1;
-					if (x1 > MaxX[i])	MaxX[i] = x1;
-					if (y1 > MaxY[i])	MaxY[i] = y1;
+					if (x1 < MinX[nOff + i])	MinX[nOff + i] = x1;
+					if (y1 < MinY[nOff + i])	MinY[nOff + i] = y1;
+					if (x1 > MaxX[nOff + i])	MaxX[nOff + i] = x1;
+					if (y1 > MaxY[nOff + i])	MaxY[nOff + i] = y1;
 				}
 			}
 
+			nOff = X.Count; // Índice del primer elemento de este tipo.
 			n = m_Polygons[LayerIdx].Count;
 			for (i = 0; i < n; i++)
 			{
@@ -1343,16 +1346,17 @@ namespace ePlanos
 				{
 					x1 = m_Polygons[LayerIdx][i].Vertexes[k].Location.X - m_nMinX;
 					y1 = m_Polygons[LayerIdx][i].Vertexes[k].Location.Y - m_nMinY;
-					X[i].Add(x1);
-					Y[i].Add(y1);
+					X[nOff + i].Add(x1);
+					Y[nOff + i].Add(y1);
 
-					if (x1 < MinX[i])	MinX[i] = x1;
-					if (y1 < MinY[i])	MinY[i] = y1;
-					if (x1 > MaxX[i])	MaxX[i] = x1;
-					if (y1 > MaxY[i])	MaxY[i] = y1;
+					if (x1 < MinX[nOff + i])	MinX[nOff + i] = x1;
+					if (y1 < MinY[nOff + i])	MinY[nOff + i] = y1;
+					if (x1 > MaxX[nOff + i])	MaxX[nOff + i] = x1;
+					if (y1 > MaxY[nOff + i])	MaxY[nOff + i] = y1;
 				}
 			}
 
+			nOff = X.Count; // Índice del primer elemento de este tipo.
 			n = m_LwPolygons[LayerIdx].Count;
 			for (i = 0; i < n; i++)
 			{
@@ -1369,13 +1373,13 @@ namespace ePlanos
 				{
 					x1 = m_LwPolygons[LayerIdx][i].Vertexes[k].Location.X - m_nMinX;
 					y1 = m_LwPolygons[LayerIdx][i].Vertexes[k].Location.Y - m_nMinY;
-					X[i].Add(x1);
-					Y[i].Add(y1);
+					X[nOff + i].Add(x1);
+					Y[nOff + i].Add(y1);
 
-					if (x1 < MinX[i])	MinX[i] = x1;
-					if (y1 < MinY[i])	MinY[i] = y1;
-					if (x1 > MaxX[i])	MaxX[i] = x1;
-					if (y1 > MaxY[i])	MaxY[i] = y1;
+					if (x1 < MinX[nOff + i])	MinX[nOff + i] = x1;
+					if (y1 < MinY[nOff + i])	MinY[nOff + i] = y1;
+					if (x1 > MaxX[nOff + i])	MaxX[nOff + i] = x1;
+					if (y1 > MaxY[nOff + i])	MaxY[nOff + i] = y1;
 				}
 			}
 

@@ -30,6 +30,16 @@ namespace ePlanos.Tests
             Assert.Equal(Plano.Y0 - 10, Rend.GetMinY());
             Assert.Equal(Plano.X0 + 110, Rend.GetMaxX());
             Assert.Equal(Plano.Y0 + 30, Rend.GetMaxY());
+
+            // Una capa con una línea y una polilínea: cada una en su propia entrada.
+            List<int> PolyType = new List<int>();
+            List<List<double>> X = new List<List<double>>(), Y = new List<List<double>>();
+            List<double> MinX = new List<double>(), MinY = new List<double>(), MaxX = new List<double>(), MaxY = new List<double>();
+            Rend.GetLayerPolylinesAndPolygons(Plano.Idx("CALLES"), PolyType, X, Y, MinX, MinY, MaxX, MaxY);
+            Assert.Equal(new[] { 0, 0 }, PolyType);
+            Assert.Equal(new[] { 60.0, 60.0 }, X[0]);
+            Assert.Equal(new[] { 0.0, 120.0 }, X[1]);
+            Assert.Equal(120.0, MaxX[1]);
         }
 
         [Fact]
