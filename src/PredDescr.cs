@@ -1667,7 +1667,7 @@ namespace ePlanos
 
                 if (PredClipPoly.Count > 0)
                 {
-                    TmpColType.Add(0);
+                    TmpColType.Add(COLTYPE_PRED);
                     TmpColIdx.Add(nCallIdx);
                     TmpColX.Add(new List<List<double>>());
                     TmpColY.Add(new List<List<double>>());
@@ -1764,7 +1764,7 @@ namespace ePlanos
 
                 if (PredClipPoly.Count > 0)
                 {
-                    TmpColType.Add(1);
+                    TmpColType.Add(COLTYPE_CALL);
                     TmpColIdx.Add(nCallIdx);
                     TmpColX.Add(new List<List<double>>());
                     TmpColY.Add(new List<List<double>>());
@@ -1861,7 +1861,7 @@ namespace ePlanos
 
                 if (PredClipPoly.Count > 0)
                 {
-                    TmpColType.Add(2);
+                    TmpColType.Add(COLTYPE_OTHER);
                     TmpColIdx.Add(nCallIdx);
                     TmpColX.Add(new List<List<double>>());
                     TmpColY.Add(new List<List<double>>());
@@ -2636,11 +2636,11 @@ namespace ePlanos
                         
                         if (SegCurveIdx[j] == -1)
                         {
-                            Chain_Type.Add(0);
+                            Chain_Type.Add(CHAINTYPE_SINGLE);
                         }
                         else
                         {
-                            Chain_Type.Add(3);
+                            Chain_Type.Add(CHAINTYPE_CURVE);
                         }
 
                         Chain_CurveIdx.Add(SegCurveIdx[j]);
@@ -2653,9 +2653,9 @@ namespace ePlanos
                         n    =   Chain_ColStartIdx.Count - 1;
                         Chain_ColEndIdx[n]      =   j;
                         Chain_ColEndSubIdx[n]   =   0;
-                        if (Chain_Type[n] != 3)
+                        if (Chain_Type[n] != CHAINTYPE_CURVE)
                         {
-                            Chain_Type[n]    =   2;
+                            Chain_Type[n]    =   CHAINTYPE_POLYLINE;
                         }
                         Chain_Dist[n]           =   Chain_Dist[n] + SegLen[j];
                     }
@@ -2675,7 +2675,7 @@ namespace ePlanos
                     Chain_ColEndIdx.Add(j);
                     Chain_ColEndSubIdx.Add(k);
 
-                    Chain_Type.Add(1);
+                    Chain_Type.Add(CHAINTYPE_SINGLE_PART);
                     Chain_CurveIdx.Add(SegCurveIdx[j]);
                     Chain_CurveSubIdx.Add(SegCurveSubIdx[j]);
                     Chain_Dist.Add(ColDistEnd[j][k] - ColDistStart[j][k]);
@@ -2706,9 +2706,9 @@ namespace ePlanos
                 && Chain_CurveIdx[0] == Chain_CurveIdx[nTmpCount - 1]
                 && Chain_CurveSubIdx[0] == Chain_CurveSubIdx[nTmpCount - 1])
             {
-                if (Chain_Type[0] == 0 || Chain_Type[0] == 1)
+                if (Chain_Type[0] == CHAINTYPE_SINGLE || Chain_Type[0] == CHAINTYPE_SINGLE_PART)
                 {
-                    Chain_Type[0]    =   2;
+                    Chain_Type[0]    =   CHAINTYPE_POLYLINE;
                 }
                 Chain_ColStartIdx[0]    =   Chain_ColStartIdx[nTmpCount - 1];
                 Chain_ColStartSubIdx[0] =   Chain_ColStartSubIdx[nTmpCount - 1];
@@ -3301,7 +3301,7 @@ namespace ePlanos
 
 
                     //Escribimos información de los lados que componen la cadena:
-                    if (Chain_Type[n] == 0)
+                    if (Chain_Type[n] == CHAINTYPE_SINGLE)
                     {
                         if (!bNumAsStr)
                         {
@@ -3320,7 +3320,7 @@ namespace ePlanos
                                                 + " METROS (" + sS1 + " METROS CON " + sS2 + " CENTIMETROS)");
                         }
                     }
-                    else if (Chain_Type[n] == 1)
+                    else if (Chain_Type[n] == CHAINTYPE_SINGLE_PART)
                     {
                         if (!bNumAsStr)
                         {
@@ -3340,7 +3340,7 @@ namespace ePlanos
                                                 + sS1 + " METROS CON " + sS2 + " CENTIMETROS)");
                         }
                     }
-                    else if (Chain_Type[n] == 2)
+                    else if (Chain_Type[n] == CHAINTYPE_POLYLINE)
                     {
                         if (!bNumAsStr)
                         {
@@ -3648,7 +3648,7 @@ namespace ePlanos
 
 
             //Calculamos el exceso real en segundos con cierta resolución:
-            Sec     =   (double) (nDegrees * 3600.0 - Deg * 3600.0 - Min * 60.0);
+            Sec     =   nDegrees * 3600.0 - Deg * 3600.0 - Min * 60.0;
         }
 
 
