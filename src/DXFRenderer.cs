@@ -1461,14 +1461,14 @@ namespace ePlanos
 					int nLyrIdx = m_LayerIdxs[l];
 					DXFD.Layers.Add(m_DXF.Layers[m_LayerNames[nLyrIdx]]);
 
-					if (m_LayerEntityVis[0] && m_LayerEntityLayerVis[l][0])	DoExport_Points(nLyrIdx, DXFD);
-					if (m_LayerEntityVis[1] && m_LayerEntityLayerVis[l][1])	DoExport_Texts(nLyrIdx, DXFD);
-					if (m_LayerEntityVis[2] && m_LayerEntityLayerVis[l][2])	DoExport_MTexts(nLyrIdx, DXFD);
-					if (m_LayerEntityVis[3] && m_LayerEntityLayerVis[l][3])	DoExport_Lines(nLyrIdx, DXFD);
-					if (m_LayerEntityVis[4] && m_LayerEntityLayerVis[l][4])	DoExport_Polylines(nLyrIdx, DXFD);
-					if (m_LayerEntityVis[5] && m_LayerEntityLayerVis[l][5])	DoExport_LwPolylines(nLyrIdx, DXFD);
-					if (m_LayerEntityVis[6] && m_LayerEntityLayerVis[l][6])	DoExport_Polygons(nLyrIdx, DXFD);
-					if (m_LayerEntityVis[7] && m_LayerEntityLayerVis[l][7])	DoExport_LwPolygons(nLyrIdx, DXFD);
+					if (m_LayerEntityVis[ENTITY_POINT_IDX] && m_LayerEntityLayerVis[l][ENTITY_POINT_IDX])	DoExport_Points(nLyrIdx, DXFD);
+					if (m_LayerEntityVis[ENTITY_TEXT_IDX] && m_LayerEntityLayerVis[l][ENTITY_TEXT_IDX])	DoExport_Texts(nLyrIdx, DXFD);
+					if (m_LayerEntityVis[ENTITY_MTEXT_IDX] && m_LayerEntityLayerVis[l][ENTITY_MTEXT_IDX])	DoExport_MTexts(nLyrIdx, DXFD);
+					if (m_LayerEntityVis[ENTITY_LINE_IDX] && m_LayerEntityLayerVis[l][ENTITY_LINE_IDX])	DoExport_Lines(nLyrIdx, DXFD);
+					if (m_LayerEntityVis[ENTITY_POLYLINE_IDX] && m_LayerEntityLayerVis[l][ENTITY_POLYLINE_IDX])	DoExport_Polylines(nLyrIdx, DXFD);
+					if (m_LayerEntityVis[ENTITY_LWPOLYLINE_IDX] && m_LayerEntityLayerVis[l][ENTITY_LWPOLYLINE_IDX])	DoExport_LwPolylines(nLyrIdx, DXFD);
+					if (m_LayerEntityVis[ENTITY_POLYGON_IDX] && m_LayerEntityLayerVis[l][ENTITY_POLYGON_IDX])	DoExport_Polygons(nLyrIdx, DXFD);
+					if (m_LayerEntityVis[ENTITY_LWPOLYGON_IDX] && m_LayerEntityLayerVis[l][ENTITY_LWPOLYGON_IDX])	DoExport_LwPolygons(nLyrIdx, DXFD);
 				}
 			}
 
@@ -1621,8 +1621,8 @@ namespace ePlanos
 					Math.Abs(x0) >= FILTER_MIN_X && Math.Abs(y0) >= FILTER_MIN_Y)
 				{
 					m_Points[nLayerIdx].Add(pt);
-					m_EntitiesCount[0]++;
-					m_EntitiesByLayerCount[nLayerIdx][0]++;
+					m_EntitiesCount[ENTITY_POINT_IDX]++;
+					m_EntitiesByLayerCount[nLayerIdx][ENTITY_POINT_IDX]++;
                         
 					if (!m_LayerContainsObjects[nLayerIdx])
 						m_LayerContainsObjects[nLayerIdx] = true;
@@ -1661,8 +1661,8 @@ namespace ePlanos
 					Math.Abs(x0) >= FILTER_MIN_X && Math.Abs(y0) >= FILTER_MIN_Y)
 				{
 					m_Texts[nLayerIdx].Add(txt);
-					m_EntitiesCount[1]++;
-					m_EntitiesByLayerCount[nLayerIdx][1]++;
+					m_EntitiesCount[ENTITY_TEXT_IDX]++;
+					m_EntitiesByLayerCount[nLayerIdx][ENTITY_TEXT_IDX]++;
                     
 					if (!m_LayerContainsObjects[nLayerIdx])
 						m_LayerContainsObjects[nLayerIdx] = true;
@@ -1701,8 +1701,8 @@ namespace ePlanos
                 	Math.Abs(x0) >= FILTER_MIN_X && Math.Abs(y0) >= FILTER_MIN_Y)
                 {
 	                m_MTexts[nLayerIdx].Add(mtxt);
-	                m_EntitiesCount[2]++;
-	                m_EntitiesByLayerCount[nLayerIdx][2]++;
+	                m_EntitiesCount[ENTITY_MTEXT_IDX]++;
+	                m_EntitiesByLayerCount[nLayerIdx][ENTITY_MTEXT_IDX]++;
 	                
 	                if (!m_LayerContainsObjects[nLayerIdx])
 						m_LayerContainsObjects[nLayerIdx] = true;
@@ -1743,8 +1743,8 @@ namespace ePlanos
 					Math.Abs(x1) >= FILTER_MIN_X && Math.Abs(y1) >= FILTER_MIN_Y)
 				{
 					m_Lines[nLayerIdx].Add(line);
-					m_EntitiesCount[3]++;
-					m_EntitiesByLayerCount[nLayerIdx][3]++;
+					m_EntitiesCount[ENTITY_LINE_IDX]++;
+					m_EntitiesByLayerCount[nLayerIdx][ENTITY_LINE_IDX]++;
 
 					if (!m_LayerContainsObjects[nLayerIdx])
 						m_LayerContainsObjects[nLayerIdx] = true;
@@ -1799,8 +1799,8 @@ namespace ePlanos
 					Math.Abs(maxx) >= FILTER_MIN_X && Math.Abs(maxy) >= FILTER_MIN_Y)
 				{
 					m_Polylines[nLayerIdx].Add(polyline);
-					m_EntitiesCount[4]++;
-					m_EntitiesByLayerCount[nLayerIdx][4]++;
+					m_EntitiesCount[ENTITY_POLYLINE_IDX]++;
+					m_EntitiesByLayerCount[nLayerIdx][ENTITY_POLYLINE_IDX]++;
 
 					if (!m_LayerContainsObjects[nLayerIdx])
 						m_LayerContainsObjects[nLayerIdx] = true;
@@ -1859,8 +1859,8 @@ namespace ePlanos
 					Math.Abs(maxx) >= FILTER_MIN_X && Math.Abs(maxy) >= FILTER_MIN_Y)
 				{
 					m_LwPolylines[nLayerIdx].Add(lwpolyline);
-					m_EntitiesCount[5]++;
-					m_EntitiesByLayerCount[nLayerIdx][5]++;
+					m_EntitiesCount[ENTITY_LWPOLYLINE_IDX]++;
+					m_EntitiesByLayerCount[nLayerIdx][ENTITY_LWPOLYLINE_IDX]++;
 
 					if (!m_LayerContainsObjects[nLayerIdx])
 						m_LayerContainsObjects[nLayerIdx] = true;
@@ -1919,8 +1919,8 @@ namespace ePlanos
 					Math.Abs(maxx) >= FILTER_MIN_X && Math.Abs(maxy) >= FILTER_MIN_Y)
 				{
 					m_Polygons[nLayerIdx].Add(polyline);
-					m_EntitiesCount[6]++;
-					m_EntitiesByLayerCount[nLayerIdx][6]++;
+					m_EntitiesCount[ENTITY_POLYGON_IDX]++;
+					m_EntitiesByLayerCount[nLayerIdx][ENTITY_POLYGON_IDX]++;
 
 					if (!m_LayerContainsObjects[nLayerIdx])
 						m_LayerContainsObjects[nLayerIdx] = true;
@@ -1979,8 +1979,8 @@ namespace ePlanos
 					Math.Abs(maxx) >= FILTER_MIN_X && Math.Abs(maxy) >= FILTER_MIN_Y)
 				{
 					m_LwPolygons[nLayerIdx].Add(lwpolyline);
-					m_EntitiesCount[7]++;
-					m_EntitiesByLayerCount[nLayerIdx][7]++;
+					m_EntitiesCount[ENTITY_LWPOLYGON_IDX]++;
+					m_EntitiesByLayerCount[nLayerIdx][ENTITY_LWPOLYGON_IDX]++;
 
 					if (!m_LayerContainsObjects[nLayerIdx])
 						m_LayerContainsObjects[nLayerIdx] = true;
@@ -2377,14 +2377,14 @@ namespace ePlanos
 				{
 					int nLyrIdx = m_LayerIdxs[l];
 					
-					if (m_LayerEntityVis[0] && m_LayerEntityLayerVis[l][0])	DoDraw_Points(nLyrIdx, e.Graphics);
-					if (m_LayerEntityVis[1] && m_LayerEntityLayerVis[l][1])	DoDraw_Texts(nLyrIdx, e.Graphics);
-					if (m_LayerEntityVis[2] && m_LayerEntityLayerVis[l][2])	DoDraw_MTexts(nLyrIdx, e.Graphics);
-					if (m_LayerEntityVis[3] && m_LayerEntityLayerVis[l][3])	DoDraw_Lines(nLyrIdx, e.Graphics);
-					if (m_LayerEntityVis[4] && m_LayerEntityLayerVis[l][4])	DoDraw_Polylines(nLyrIdx, e.Graphics);
-					if (m_LayerEntityVis[5] && m_LayerEntityLayerVis[l][5])	DoDraw_LwPolylines(nLyrIdx, e.Graphics);
-					if (m_LayerEntityVis[6] && m_LayerEntityLayerVis[l][6])	DoDraw_Polygons(nLyrIdx, e.Graphics);
-					if (m_LayerEntityVis[7] && m_LayerEntityLayerVis[l][7])	DoDraw_LwPolygons(nLyrIdx, e.Graphics);
+					if (m_LayerEntityVis[ENTITY_POINT_IDX] && m_LayerEntityLayerVis[l][ENTITY_POINT_IDX])	DoDraw_Points(nLyrIdx, e.Graphics);
+					if (m_LayerEntityVis[ENTITY_TEXT_IDX] && m_LayerEntityLayerVis[l][ENTITY_TEXT_IDX])	DoDraw_Texts(nLyrIdx, e.Graphics);
+					if (m_LayerEntityVis[ENTITY_MTEXT_IDX] && m_LayerEntityLayerVis[l][ENTITY_MTEXT_IDX])	DoDraw_MTexts(nLyrIdx, e.Graphics);
+					if (m_LayerEntityVis[ENTITY_LINE_IDX] && m_LayerEntityLayerVis[l][ENTITY_LINE_IDX])	DoDraw_Lines(nLyrIdx, e.Graphics);
+					if (m_LayerEntityVis[ENTITY_POLYLINE_IDX] && m_LayerEntityLayerVis[l][ENTITY_POLYLINE_IDX])	DoDraw_Polylines(nLyrIdx, e.Graphics);
+					if (m_LayerEntityVis[ENTITY_LWPOLYLINE_IDX] && m_LayerEntityLayerVis[l][ENTITY_LWPOLYLINE_IDX])	DoDraw_LwPolylines(nLyrIdx, e.Graphics);
+					if (m_LayerEntityVis[ENTITY_POLYGON_IDX] && m_LayerEntityLayerVis[l][ENTITY_POLYGON_IDX])	DoDraw_Polygons(nLyrIdx, e.Graphics);
+					if (m_LayerEntityVis[ENTITY_LWPOLYGON_IDX] && m_LayerEntityLayerVis[l][ENTITY_LWPOLYGON_IDX])	DoDraw_LwPolygons(nLyrIdx, e.Graphics);
 				}
 			}
 

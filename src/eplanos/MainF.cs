@@ -2452,7 +2452,7 @@ namespace ePlanos
 
             LayersDXF_EntitiesSelLV.ItemChecked -= new ItemCheckedEventHandler(LayersDXF_EntitiesSelLV_ItemChecked);
 
-            for (int i = 0; i < 8; ++i)
+            for (int i = 0; i < DXFRenderer.ENTITIES_COUNT; ++i)
             {
                 LayersDXF_EntitiesSelLV.Items[i].SubItems[1].Text = m_DXFRend.m_EntitiesByLayerCount[Idx][i].ToString();
                 LayersDXF_EntitiesSelLV.Items[i].Checked = m_LayerEntityLayerVis[Idx][i];
@@ -2502,7 +2502,7 @@ namespace ePlanos
                 return;
             }
 
-            for (int i = 0; i < 8; ++i)
+            for (int i = 0; i < DXFRenderer.ENTITIES_COUNT; ++i)
             {
                 m_LayerEntityLayerVis[Idx][i] = LayersDXF_EntitiesSelLV.Items[i].Checked;
             }
@@ -2812,7 +2812,7 @@ namespace ePlanos
 
             LayersDXF_EntitiesSelLV.ItemChecked -= new ItemCheckedEventHandler(LayersDXF_EntitiesSelLV_ItemChecked);
 
-            for (int i = 0; i < 8; ++i)
+            for (int i = 0; i < DXFRenderer.ENTITIES_COUNT; ++i)
             {
                 m_LayerEntityLayerVis[Idx][i] = true;
                 LayersDXF_EntitiesSelLV.Items[i].Checked = true;
@@ -2841,7 +2841,7 @@ namespace ePlanos
 
             LayersDXF_EntitiesSelLV.ItemChecked -= new ItemCheckedEventHandler(LayersDXF_EntitiesSelLV_ItemChecked);
 
-            for (int i = 0; i < 8; ++i)
+            for (int i = 0; i < DXFRenderer.ENTITIES_COUNT; ++i)
             {
                 m_LayerEntityLayerVis[Idx][i] = false;
                 LayersDXF_EntitiesSelLV.Items[i].Checked = false;
@@ -2866,7 +2866,7 @@ namespace ePlanos
 
             int nLayers = m_LayerEntityLayerVis.Count;
             int i, j;
-            for (j = 0; j < 8; ++j)
+            for (j = 0; j < DXFRenderer.ENTITIES_COUNT; ++j)
             {
                 for (i = 0; i < nLayers; ++i)
                 {
@@ -2894,7 +2894,7 @@ namespace ePlanos
 
             int nLayers = m_LayerEntityLayerVis.Count;
             int i, j;
-            for (j = 0; j < 8; ++j)
+            for (j = 0; j < DXFRenderer.ENTITIES_COUNT; ++j)
             {
                 for (i = 0; i < nLayers; ++i)
                 {
@@ -3037,7 +3037,7 @@ namespace ePlanos
             m_LayerEntityLayerVis = new List<List<bool>>();
 
             int i;
-            for (i = 0; i < 8; ++i)
+            for (i = 0; i < DXFRenderer.ENTITIES_COUNT; ++i)
             {
                 m_LayerEntityVis.Add(true);
             }
@@ -3049,7 +3049,7 @@ namespace ePlanos
                 m_LayerIdxs.Add(i);
                 m_LayerVis.Add(true);
                 m_LayerEntityLayerVis.Add(new List<bool>());
-                for (int j = 0; j < 8; ++j)
+                for (int j = 0; j < DXFRenderer.ENTITIES_COUNT; ++j)
                 {
                     m_LayerEntityLayerVis[i].Add(true);
                 }
@@ -3176,7 +3176,7 @@ namespace ePlanos
             LayersDXFTC.SelectedIndex = 1;
             Application.DoEvents();
 
-            for (i = 0; i < 8; ++i)
+            for (i = 0; i < DXFRenderer.ENTITIES_COUNT; ++i)
             {
                 aItems[0] = DXFRenderer.ENTITIES[i];
                 aItems[1] = m_DXFRend.m_EntitiesCount[i].ToString();
@@ -3193,7 +3193,7 @@ namespace ePlanos
             LayersDXFTC.SelectedIndex = 2;
             Application.DoEvents();
 
-            for (i = 0; i < 8; ++i)
+            for (i = 0; i < DXFRenderer.ENTITIES_COUNT; ++i)
             {
                 aItems[0] = DXFRenderer.ENTITIES[i];
                 aItems[1] = "0";
@@ -3582,9 +3582,9 @@ namespace ePlanos
             int PolyCount = 0;
             int OtherCount = 0;
 
-            for (i = 0; i < 8; ++i)
+            for (i = 0; i < DXFRenderer.ENTITIES_COUNT; ++i)
             {
-                if (i == 6 || i == 7)
+                if (i == DXFRenderer.ENTITY_POLYGON_IDX || i == DXFRenderer.ENTITY_LWPOLYGON_IDX)
                 {
                     PolyCount += m_DXFRend.m_EntitiesByLayerCount[LayerIdx][i];
                 }
@@ -3621,9 +3621,9 @@ namespace ePlanos
             int IDCount = 0;
             int OtherCount = 0;
 
-            for (i = 0; i < 8; ++i)
+            for (i = 0; i < DXFRenderer.ENTITIES_COUNT; ++i)
             {
-                if (i == 1 || i == 2)
+                if (i == DXFRenderer.ENTITY_TEXT_IDX || i == DXFRenderer.ENTITY_MTEXT_IDX)
                 {
                     IDCount += m_DXFRend.m_EntitiesByLayerCount[LayerIdx][i];
                 }
@@ -3660,9 +3660,9 @@ namespace ePlanos
             int LineCount = 0;
             int OtherCount = 0;
 
-            for (i = 0; i < 8; ++i)
+            for (i = 0; i < DXFRenderer.ENTITIES_COUNT; ++i)
             {
-                if (i == 3 || i == 4 || i == 5)
+                if (i == DXFRenderer.ENTITY_LINE_IDX || i == DXFRenderer.ENTITY_POLYLINE_IDX || i == DXFRenderer.ENTITY_LWPOLYLINE_IDX)
                 {
                     LineCount += m_DXFRend.m_EntitiesByLayerCount[LayerIdx][i];
                 }
@@ -3700,13 +3700,13 @@ namespace ePlanos
             int PolyCount = 0;
             int OtherCount = 0;
 
-            for (i = 0; i < 8; ++i)
+            for (i = 0; i < DXFRenderer.ENTITIES_COUNT; ++i)
             {
-                if (i == 3 || i == 4 || i == 5)
+                if (i == DXFRenderer.ENTITY_LINE_IDX || i == DXFRenderer.ENTITY_POLYLINE_IDX || i == DXFRenderer.ENTITY_LWPOLYLINE_IDX)
                 {
                     LineCount += m_DXFRend.m_EntitiesByLayerCount[LayerIdx][i];
                 }
-                else if (i == 6 || i == 7)
+                else if (i == DXFRenderer.ENTITY_POLYGON_IDX || i == DXFRenderer.ENTITY_LWPOLYGON_IDX)
                 {
                     PolyCount += m_DXFRend.m_EntitiesByLayerCount[LayerIdx][i];
                 }
