@@ -1717,8 +1717,8 @@ namespace ePlanos
                 LayersReq_PredChB.Enabled = false;
                 LayersReq_PredB.Enabled = false;
 
-                m_ReqLayerIdxs[0] = -1;
-                m_ReqLayerVis[0] = false;
+                m_ReqLayerIdxs[PredDescr.PRED_IDX] = -1;
+                m_ReqLayerVis[PredDescr.PRED_IDX] = false;
 
                 LayersReq_PredChB.CheckedChanged += new EventHandler(this.LayersReq_PredChB_CheckedChanged);
                 LayersReq_PredCB.SelectedIndexChanged += new EventHandler(this.LayersReq_PredCB_SelectedIndexChanged);
@@ -1738,8 +1738,8 @@ namespace ePlanos
                 LayersReq_PredChB.Enabled = false;
                 LayersReq_PredB.Enabled = false;
                 
-                m_ReqLayerIdxs[0] = -1;
-                m_ReqLayerVis[0] = false;
+                m_ReqLayerIdxs[PredDescr.PRED_IDX] = -1;
+                m_ReqLayerVis[PredDescr.PRED_IDX] = false;
 
                 LayersReq_PredChB.CheckedChanged += new EventHandler(this.LayersReq_PredChB_CheckedChanged);
                 LayersReq_PredCB.SelectedIndexChanged += new EventHandler(this.LayersReq_PredCB_SelectedIndexChanged);
@@ -1756,18 +1756,18 @@ namespace ePlanos
                 LayersReq_PredChB.Enabled = false;
                 LayersReq_PredB.Enabled = false;
                 
-                m_ReqLayerIdxs[0] = -1;
-                m_ReqLayerVis[0] = false;
+                m_ReqLayerIdxs[PredDescr.PRED_IDX] = -1;
+                m_ReqLayerVis[PredDescr.PRED_IDX] = false;
 
                 LayersReq_PredChB.CheckedChanged += new EventHandler(this.LayersReq_PredChB_CheckedChanged);
                 LayersReq_PredCB.SelectedIndexChanged += new EventHandler(this.LayersReq_PredCB_SelectedIndexChanged);
                 return;
             }
 
-            m_ReqLayerIdxs[0] = Idx-1;
-            m_ReqLayerVis[0] = LayersDXF_ListLV.Items[Idx-1].Checked;
+            m_ReqLayerIdxs[PredDescr.PRED_IDX] = Idx-1;
+            m_ReqLayerVis[PredDescr.PRED_IDX] = LayersDXF_ListLV.Items[Idx-1].Checked;
 
-            LayersReq_PredChB.Checked = m_ReqLayerVis[0];
+            LayersReq_PredChB.Checked = m_ReqLayerVis[PredDescr.PRED_IDX];
             LayersReq_PredChB.Enabled = true;
             LayersReq_PredB.Enabled = true;
 
@@ -1836,8 +1836,8 @@ namespace ePlanos
                 LayersReq_PredIDChB.Enabled = false;
                 LayersReq_PredIDB.Enabled = false;
 
-                m_ReqLayerIdxs[1] = -1;
-                m_ReqLayerVis[1] = false;
+                m_ReqLayerIdxs[PredDescr.PREDID_IDX] = -1;
+                m_ReqLayerVis[PredDescr.PREDID_IDX] = false;
 
                 LayersReq_PredIDChB.CheckedChanged += new EventHandler(this.LayersReq_PredIDChB_CheckedChanged);
                 LayersReq_PredIDCB.SelectedIndexChanged += new EventHandler(this.LayersReq_PredIDCB_SelectedIndexChanged);
@@ -1857,8 +1857,8 @@ namespace ePlanos
                 LayersReq_PredIDChB.Enabled = false;
                 LayersReq_PredIDB.Enabled = false;
 
-                m_ReqLayerIdxs[1] = -1;
-                m_ReqLayerVis[1] = false;
+                m_ReqLayerIdxs[PredDescr.PREDID_IDX] = -1;
+                m_ReqLayerVis[PredDescr.PREDID_IDX] = false;
 
                 LayersReq_PredIDChB.CheckedChanged += new EventHandler(this.LayersReq_PredIDChB_CheckedChanged);
                 LayersReq_PredIDCB.SelectedIndexChanged += new EventHandler(this.LayersReq_PredIDCB_SelectedIndexChanged);
@@ -1875,18 +1875,18 @@ namespace ePlanos
                 LayersReq_PredIDChB.Enabled = false;
                 LayersReq_PredIDB.Enabled = false;
 
-                m_ReqLayerIdxs[1] = -1;
-                m_ReqLayerVis[1] = false;
+                m_ReqLayerIdxs[PredDescr.PREDID_IDX] = -1;
+                m_ReqLayerVis[PredDescr.PREDID_IDX] = false;
 
                 LayersReq_PredIDChB.CheckedChanged += new EventHandler(this.LayersReq_PredIDChB_CheckedChanged);
                 LayersReq_PredIDCB.SelectedIndexChanged += new EventHandler(this.LayersReq_PredIDCB_SelectedIndexChanged);
                 return;
             }
 
-            m_ReqLayerIdxs[1] = Idx-1;
-            m_ReqLayerVis[1] = LayersDXF_ListLV.Items[Idx-1].Checked;
+            m_ReqLayerIdxs[PredDescr.PREDID_IDX] = Idx-1;
+            m_ReqLayerVis[PredDescr.PREDID_IDX] = LayersDXF_ListLV.Items[Idx-1].Checked;
 
-            LayersReq_PredIDChB.Checked = m_ReqLayerVis[1];
+            LayersReq_PredIDChB.Checked = m_ReqLayerVis[PredDescr.PREDID_IDX];
             LayersReq_PredIDChB.Enabled = true;
             LayersReq_PredIDB.Enabled = true;
 
@@ -1955,8 +1955,8 @@ namespace ePlanos
                 LayersReq_ManzChB.Enabled = false;
                 LayersReq_ManzB.Enabled = false;
 
-                m_ReqLayerIdxs[2] = -1;
-                m_ReqLayerVis[2] = false;
+                m_ReqLayerIdxs[PredDescr.MANZ_IDX] = -1;
+                m_ReqLayerVis[PredDescr.MANZ_IDX] = false;
 
                 LayersReq_ManzChB.CheckedChanged += new EventHandler(this.LayersReq_ManzChB_CheckedChanged);
                 LayersReq_ManzCB.SelectedIndexChanged += new EventHandler(this.LayersReq_ManzCB_SelectedIndexChanged);
@@ -1976,8 +1976,8 @@ namespace ePlanos
                 LayersReq_ManzChB.Enabled = false;
                 LayersReq_ManzB.Enabled = false;
 
-                m_ReqLayerIdxs[2] = -1;
-                m_ReqLayerVis[2] = false;
+                m_ReqLayerIdxs[PredDescr.MANZ_IDX] = -1;
+                m_ReqLayerVis[PredDescr.MANZ_IDX] = false;
 
                 LayersReq_ManzChB.CheckedChanged += new EventHandler(this.LayersReq_ManzChB_CheckedChanged);
                 LayersReq_ManzCB.SelectedIndexChanged += new EventHandler(this.LayersReq_ManzCB_SelectedIndexChanged);
@@ -1994,18 +1994,18 @@ namespace ePlanos
                 LayersReq_ManzChB.Enabled = false;
                 LayersReq_ManzB.Enabled = false;
 
-                m_ReqLayerIdxs[2] = -1;
-                m_ReqLayerVis[2] = false;
+                m_ReqLayerIdxs[PredDescr.MANZ_IDX] = -1;
+                m_ReqLayerVis[PredDescr.MANZ_IDX] = false;
 
                 LayersReq_ManzChB.CheckedChanged += new EventHandler(this.LayersReq_ManzChB_CheckedChanged);
                 LayersReq_ManzCB.SelectedIndexChanged += new EventHandler(this.LayersReq_ManzCB_SelectedIndexChanged);
                 return;
             }
 
-            m_ReqLayerIdxs[2] = Idx-1;
-            m_ReqLayerVis[2] = LayersDXF_ListLV.Items[Idx-1].Checked;
+            m_ReqLayerIdxs[PredDescr.MANZ_IDX] = Idx-1;
+            m_ReqLayerVis[PredDescr.MANZ_IDX] = LayersDXF_ListLV.Items[Idx-1].Checked;
 
-            LayersReq_ManzChB.Checked = m_ReqLayerVis[2];
+            LayersReq_ManzChB.Checked = m_ReqLayerVis[PredDescr.MANZ_IDX];
             LayersReq_ManzChB.Enabled = true;
             LayersReq_ManzB.Enabled = true;
 
@@ -2074,8 +2074,8 @@ namespace ePlanos
                 LayersReq_ManzIDChB.Enabled = false;
                 LayersReq_ManzIDB.Enabled = false;
 
-                m_ReqLayerIdxs[3] = -1;
-                m_ReqLayerVis[3] = false;
+                m_ReqLayerIdxs[PredDescr.MANZID_IDX] = -1;
+                m_ReqLayerVis[PredDescr.MANZID_IDX] = false;
 
                 LayersReq_ManzIDChB.CheckedChanged += new EventHandler(this.LayersReq_ManzIDChB_CheckedChanged);
                 LayersReq_ManzIDCB.SelectedIndexChanged += new EventHandler(this.LayersReq_ManzIDCB_SelectedIndexChanged);
@@ -2095,8 +2095,8 @@ namespace ePlanos
                 LayersReq_ManzIDChB.Enabled = false;
                 LayersReq_ManzIDB.Enabled = false;
 
-                m_ReqLayerIdxs[3] = -1;
-                m_ReqLayerVis[3] = false;
+                m_ReqLayerIdxs[PredDescr.MANZID_IDX] = -1;
+                m_ReqLayerVis[PredDescr.MANZID_IDX] = false;
 
                 LayersReq_ManzIDChB.CheckedChanged += new EventHandler(this.LayersReq_ManzIDChB_CheckedChanged);
                 LayersReq_ManzIDCB.SelectedIndexChanged += new EventHandler(this.LayersReq_ManzIDCB_SelectedIndexChanged);
@@ -2113,18 +2113,18 @@ namespace ePlanos
                 LayersReq_ManzIDChB.Enabled = false;
                 LayersReq_ManzIDB.Enabled = false;
 
-                m_ReqLayerIdxs[3] = -1;
-                m_ReqLayerVis[3] = false;
+                m_ReqLayerIdxs[PredDescr.MANZID_IDX] = -1;
+                m_ReqLayerVis[PredDescr.MANZID_IDX] = false;
 
                 LayersReq_ManzIDChB.CheckedChanged += new EventHandler(this.LayersReq_ManzIDChB_CheckedChanged);
                 LayersReq_ManzIDCB.SelectedIndexChanged += new EventHandler(this.LayersReq_ManzIDCB_SelectedIndexChanged);
                 return;
             }
 
-            m_ReqLayerIdxs[3] = Idx - 1;
-            m_ReqLayerVis[3] = LayersDXF_ListLV.Items[Idx-1].Checked;
+            m_ReqLayerIdxs[PredDescr.MANZID_IDX] = Idx - 1;
+            m_ReqLayerVis[PredDescr.MANZID_IDX] = LayersDXF_ListLV.Items[Idx-1].Checked;
 
-            LayersReq_ManzIDChB.Checked = m_ReqLayerVis[3];
+            LayersReq_ManzIDChB.Checked = m_ReqLayerVis[PredDescr.MANZID_IDX];
             LayersReq_ManzIDChB.Enabled = true;
             LayersReq_ManzIDB.Enabled = true;
 
@@ -2193,8 +2193,8 @@ namespace ePlanos
                 LayersReq_CallChB.Enabled = false;
                 LayersReq_CallB.Enabled = false;
 
-                m_ReqLayerIdxs[4] = -1;
-                m_ReqLayerVis[4] = false;
+                m_ReqLayerIdxs[PredDescr.CALL_IDX] = -1;
+                m_ReqLayerVis[PredDescr.CALL_IDX] = false;
 
                 LayersReq_CallChB.CheckedChanged += new EventHandler(this.LayersReq_CallChB_CheckedChanged);
                 LayersReq_CallCB.SelectedIndexChanged += new EventHandler(this.LayersReq_CallCB_SelectedIndexChanged);
@@ -2214,8 +2214,8 @@ namespace ePlanos
                 LayersReq_CallChB.Enabled = false;
                 LayersReq_CallB.Enabled = false;
 
-                m_ReqLayerIdxs[4] = -1;
-                m_ReqLayerVis[4] = false;
+                m_ReqLayerIdxs[PredDescr.CALL_IDX] = -1;
+                m_ReqLayerVis[PredDescr.CALL_IDX] = false;
 
                 LayersReq_CallChB.CheckedChanged += new EventHandler(this.LayersReq_CallChB_CheckedChanged);
                 LayersReq_CallCB.SelectedIndexChanged += new EventHandler(this.LayersReq_CallCB_SelectedIndexChanged);
@@ -2232,18 +2232,18 @@ namespace ePlanos
                 LayersReq_CallChB.Enabled = false;
                 LayersReq_CallB.Enabled = false;
 
-                m_ReqLayerIdxs[4] = -1;
-                m_ReqLayerVis[4] = false;
+                m_ReqLayerIdxs[PredDescr.CALL_IDX] = -1;
+                m_ReqLayerVis[PredDescr.CALL_IDX] = false;
 
                 LayersReq_CallChB.CheckedChanged += new EventHandler(this.LayersReq_CallChB_CheckedChanged);
                 LayersReq_CallCB.SelectedIndexChanged += new EventHandler(this.LayersReq_CallCB_SelectedIndexChanged);
                 return;
             }
 
-            m_ReqLayerIdxs[4] = Idx-1;
-            m_ReqLayerVis[4] = LayersDXF_ListLV.Items[Idx-1].Checked;
+            m_ReqLayerIdxs[PredDescr.CALL_IDX] = Idx-1;
+            m_ReqLayerVis[PredDescr.CALL_IDX] = LayersDXF_ListLV.Items[Idx-1].Checked;
 
-            LayersReq_CallChB.Checked = m_ReqLayerVis[4];
+            LayersReq_CallChB.Checked = m_ReqLayerVis[PredDescr.CALL_IDX];
             LayersReq_CallChB.Enabled = true;
             LayersReq_CallB.Enabled = true;
 
@@ -2312,8 +2312,8 @@ namespace ePlanos
                 LayersReq_CallIDChB.Enabled = false;
                 LayersReq_CallIDB.Enabled = false;
 
-                m_ReqLayerIdxs[5] = -1;
-                m_ReqLayerVis[5] = false;
+                m_ReqLayerIdxs[PredDescr.CALLID_IDX] = -1;
+                m_ReqLayerVis[PredDescr.CALLID_IDX] = false;
 
                 LayersReq_CallIDChB.CheckedChanged += new EventHandler(this.LayersReq_CallIDChB_CheckedChanged);
                 LayersReq_CallIDCB.SelectedIndexChanged += new EventHandler(this.LayersReq_CallIDCB_SelectedIndexChanged);
@@ -2333,8 +2333,8 @@ namespace ePlanos
                 LayersReq_CallIDChB.Enabled = false;
                 LayersReq_CallIDB.Enabled = false;
 
-                m_ReqLayerIdxs[5] = -1;
-                m_ReqLayerVis[5] = false;
+                m_ReqLayerIdxs[PredDescr.CALLID_IDX] = -1;
+                m_ReqLayerVis[PredDescr.CALLID_IDX] = false;
 
                 LayersReq_CallIDChB.CheckedChanged += new EventHandler(this.LayersReq_CallIDChB_CheckedChanged);
                 LayersReq_CallIDCB.SelectedIndexChanged += new EventHandler(this.LayersReq_CallIDCB_SelectedIndexChanged);
@@ -2351,18 +2351,18 @@ namespace ePlanos
                 LayersReq_CallIDChB.Enabled = false;
                 LayersReq_CallIDB.Enabled = false;
 
-                m_ReqLayerIdxs[5] = -1;
-                m_ReqLayerVis[5] = false;
+                m_ReqLayerIdxs[PredDescr.CALLID_IDX] = -1;
+                m_ReqLayerVis[PredDescr.CALLID_IDX] = false;
 
                 LayersReq_CallIDChB.CheckedChanged += new EventHandler(this.LayersReq_CallIDChB_CheckedChanged);
                 LayersReq_CallIDCB.SelectedIndexChanged += new EventHandler(this.LayersReq_CallIDCB_SelectedIndexChanged);
                 return;
             }
 
-            m_ReqLayerIdxs[5] = Idx-1;
-            m_ReqLayerVis[5] = LayersDXF_ListLV.Items[Idx-1].Checked;
+            m_ReqLayerIdxs[PredDescr.CALLID_IDX] = Idx-1;
+            m_ReqLayerVis[PredDescr.CALLID_IDX] = LayersDXF_ListLV.Items[Idx-1].Checked;
 
-            LayersReq_CallIDChB.Checked = m_ReqLayerVis[5];
+            LayersReq_CallIDChB.Checked = m_ReqLayerVis[PredDescr.CALLID_IDX];
             LayersReq_CallIDChB.Enabled = true;
             LayersReq_CallIDB.Enabled = true;
 

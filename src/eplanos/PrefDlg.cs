@@ -170,54 +170,54 @@ namespace ePlanos
                 return;
             }
 
-            if (m_ReqLayerIdxs[0] != -1)
+            if (m_ReqLayerIdxs[PredDescr.PRED_IDX] != -1)
             {
-                ReqLayers_PredTB.Text = m_LayerNames[m_ReqLayerIdxs[0]];
+                ReqLayers_PredTB.Text = m_LayerNames[m_ReqLayerIdxs[PredDescr.PRED_IDX]];
             }
             else
             {
                 ReqLayers_PredTB.Text = "";
             }
 
-            if (m_ReqLayerIdxs[1] != -1)
+            if (m_ReqLayerIdxs[PredDescr.PREDID_IDX] != -1)
             {
-                ReqLayers_PredIDTB.Text = m_LayerNames[m_ReqLayerIdxs[1]];
+                ReqLayers_PredIDTB.Text = m_LayerNames[m_ReqLayerIdxs[PredDescr.PREDID_IDX]];
             }
             else
             {
                 ReqLayers_PredIDTB.Text = "";
             }
 
-            if (m_ReqLayerIdxs[2] != -1)
+            if (m_ReqLayerIdxs[PredDescr.MANZ_IDX] != -1)
             {
-                ReqLayers_ManzTB.Text = m_LayerNames[m_ReqLayerIdxs[2]];
+                ReqLayers_ManzTB.Text = m_LayerNames[m_ReqLayerIdxs[PredDescr.MANZ_IDX]];
             }
             else
             {
                 ReqLayers_ManzTB.Text = "";
             }
 
-            if (m_ReqLayerIdxs[3] != -1)
+            if (m_ReqLayerIdxs[PredDescr.MANZID_IDX] != -1)
             {
-                ReqLayers_ManzIDTB.Text = m_LayerNames[m_ReqLayerIdxs[3]];
+                ReqLayers_ManzIDTB.Text = m_LayerNames[m_ReqLayerIdxs[PredDescr.MANZID_IDX]];
             }
             else
             {
                 ReqLayers_ManzIDTB.Text = "";
             }
 
-            if (m_ReqLayerIdxs[4] != -1)
+            if (m_ReqLayerIdxs[PredDescr.CALL_IDX] != -1)
             {
-                ReqLayers_CallTB.Text = m_LayerNames[m_ReqLayerIdxs[4]];
+                ReqLayers_CallTB.Text = m_LayerNames[m_ReqLayerIdxs[PredDescr.CALL_IDX]];
             }
             else
             {
                 ReqLayers_CallTB.Text = "";
             }
 
-            if (m_ReqLayerIdxs[5] != -1)
+            if (m_ReqLayerIdxs[PredDescr.CALLID_IDX] != -1)
             {
-                ReqLayers_CallIDTB.Text = m_LayerNames[m_ReqLayerIdxs[5]];
+                ReqLayers_CallIDTB.Text = m_LayerNames[m_ReqLayerIdxs[PredDescr.CALLID_IDX]];
             }
             else
             {
