@@ -24,7 +24,7 @@ namespace ePlanos
 			// la primera vez que asocio los eventos y comienzo a dibujar:
 
 			m_nCurveTypes = null;
-			m_nCurveStart = null;
+			m_bCurveStart = null;
 			m_CurveX1 = null;
 			m_CurveY1 = null;
 			m_CurveX2 = null;
@@ -102,7 +102,7 @@ namespace ePlanos
 			m_pCursors = pCursors;
 
 			m_nCurveTypes = new List<int>();
-			m_nCurveStart = new List<bool>();
+			m_bCurveStart = new List<bool>();
 			m_CurveX1 = new List<double>();
 			m_CurveY1 = new List<double>();
 			m_CurveX2 = new List<double>();
@@ -236,10 +236,10 @@ namespace ePlanos
 				m_nCurveTypes.Clear();
 				m_nCurveTypes = null;
 			}
-			if (m_nCurveStart != null)
+			if (m_bCurveStart != null)
 			{
-				m_nCurveStart.Clear();
-				m_nCurveStart = null;
+				m_bCurveStart.Clear();
+				m_bCurveStart = null;
 			}
 			if (m_CurveX1 != null)
 			{
@@ -790,7 +790,7 @@ namespace ePlanos
 								(!Double.TryParse(paFields[4], out y2))) { paFields = null; r.Close(); r.Dispose(); r = null; return; }
 
 							m_nCurveTypes.Add(nSubCurveType);
-							m_nCurveStart.Add((k == 0) ? true : false);
+							m_bCurveStart.Add((k == 0) ? true : false);
 							m_CurveX1.Add(x1);
 							m_CurveY1.Add(y1);
 							m_CurveX2.Add(x2);
@@ -811,7 +811,7 @@ namespace ePlanos
 								(!Double.TryParse(paFields[5], out a2))) { paFields = null; r.Close(); r.Dispose(); r = null; return; }
 
 							m_nCurveTypes.Add(nSubCurveType);
-							m_nCurveStart.Add((k == 0) ? true : false);
+							m_bCurveStart.Add((k == 0) ? true : false);
 							m_CurveX1.Add(0);
 							m_CurveY1.Add(0);
 							m_CurveX2.Add(0);
@@ -843,7 +843,7 @@ namespace ePlanos
 				return;
 
 			m_nCurveTypes.Clear();
-			m_nCurveStart.Clear();
+			m_bCurveStart.Clear();
 			m_CurveX1.Clear();
 			m_CurveY1.Clear();
 			m_CurveX2.Clear();
@@ -2424,7 +2424,7 @@ namespace ePlanos
             int nPenCount = 0;
             for (nCount2 = 0; nCount2 < nCount1; nCount2++) // Dibujo *toditos* los subcurves:
             {
-                if (m_nCurveStart[nCount2])
+                if (m_bCurveStart[nCount2])
                     nPenCount = 0;
                 else
                     nPenCount++;
@@ -3363,7 +3363,7 @@ namespace ePlanos
 		public int				m_nSelIdx;
 		public string			m_sCurvesFileName;
 		private List<int>		m_nCurveTypes;
-        private List<bool>      m_nCurveStart;
+        private List<bool>      m_bCurveStart;
 		private List<double>	m_CurveX1;
 		private List<double>	m_CurveY1;
 		private List<double>	m_CurveX2;

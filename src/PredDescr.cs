@@ -2856,13 +2856,13 @@ namespace ePlanos
             int         nCurveCount;
             int         nSubCount;
 
-            string      sCol;
+            string      sCrvFileName;
             
 
             StreamWriter    TxtWriter;
 
             string          sDir;
-            string          sPartial;
+            string          sS4;
 
             string          sS1;
             string          sS2;
@@ -3012,22 +3012,22 @@ namespace ePlanos
             if (m_CfgMgr.GetPDO_Descr_Curv())
             {
                 nCurveCount     =   Curve_SegStartIdx.Count;
-                sCol            =   Path.GetDirectoryName(FileName) + "\\" 
+                sCrvFileName    =   Path.GetDirectoryName(FileName) + "\\" 
                                     + Path.GetFileNameWithoutExtension(FileName) + ".crv";
-                if (File.Exists(sCol))
+                if (File.Exists(sCrvFileName))
                 {
-                    File.Delete(sCol);
+                    File.Delete(sCrvFileName);
                 }
 
                 if (nCurveCount > 0)
                 {
                     //Escribimos la información en un archivo con extensión CRV:
-                    StreamWriter    ColWriter;
-                    ColWriter       =   new StreamWriter(sCol);
+                    StreamWriter    CrvWriter;
+                    CrvWriter       =   new StreamWriter(sCrvFileName);
 
 
                     //Archivo CRV:
-                    ColWriter.WriteLine(nCurveCount.ToString());
+                    CrvWriter.WriteLine(nCurveCount.ToString());
 
                     
                     //Archivo de especificaciones:
@@ -3059,12 +3059,12 @@ namespace ePlanos
 
 
                         nSubCount               =   Curve_SubStartIdx[i].Count;
-                        ColWriter.WriteLine(nSubCount.ToString());
+                        CrvWriter.WriteLine(nSubCount.ToString());
                         for (j = 0; j < nSubCount; j++)
                         {
                             if (Curve_SubType[i][j] == 0)
                             {
-                                ColWriter.WriteLine(String.Format("{0:0}\t{1:0.00}\t{2:0.00}\t{3:0.00}\t{4:0.00}",
+                                CrvWriter.WriteLine(String.Format("{0:0}\t{1:0.00}\t{2:0.00}\t{3:0.00}\t{4:0.00}",
                                                                   Curve_SubType[i][j],
                                                                   m_nX0 + m_PredX[PredIdx][Curve_SubStartIdx[i][j]],
                                                                   m_nY0 + m_PredY[PredIdx][Curve_SubStartIdx[i][j]],
@@ -3073,7 +3073,7 @@ namespace ePlanos
                             }
                             else
                             {
-                                ColWriter.WriteLine(String.Format("{0:0}\t{1:0.00}\t{2:0.00}\t{3:0.00}\t{4:0.00}\t{5:0.00}",
+                                CrvWriter.WriteLine(String.Format("{0:0}\t{1:0.00}\t{2:0.00}\t{3:0.00}\t{4:0.00}\t{5:0.00}",
                                                                   Curve_SubType[i][j], m_nX0 + Curve_SubOX[i][j],
                                                                   m_nY0 + Curve_SubOY[i][j], Curve_SubR[i][j],
                                                                   Curve_SubAngleStart[i][j], Curve_SubAngleSweep[i][j]));
@@ -3122,9 +3122,9 @@ namespace ePlanos
 
 
                     //Archivo CRV:
-                    ColWriter.Close();
-                    ColWriter.Dispose();
-                    ColWriter       =   null;
+                    CrvWriter.Close();
+                    CrvWriter.Dispose();
+                    CrvWriter       =   null;
                 }
             }
 
@@ -3240,7 +3240,7 @@ namespace ePlanos
                         m       =   (int)Math.Floor(ColDistEnd[i][j]);
                         p       =   (int)Math.Round(100 * (ColDistEnd[i][j] - Math.Floor(ColDistEnd[i][j])), 0);
                         sS3     =   txNumalet.ToCustomCardinal(m).ToUpper();
-                        sPartial=   txNumalet.ToCustomCardinal(p).ToUpper();
+                        sS4     =   txNumalet.ToCustomCardinal(p).ToUpper();
 
                         if (ColType[i][j] == COLTYPE_PRED)
                         {
@@ -3248,7 +3248,7 @@ namespace ePlanos
                                                 + String.Format("{0:0.00} A {1:0.00} METROS (",
                                                                 ColDistStart[i][j], ColDistEnd[i][j])
                                                 + "DE " + sS1 + " METROS CON " + sS2 + " CENTIMETROS A "
-                                                + sS3 + " METROS CON " + sPartial + " CENTIMETROS)"
+                                                + sS3 + " METROS CON " + sS4 + " CENTIMETROS)"
                                                 + " COLINDA CON PREDIO " + m_PredID[ColIdx[i][j]]
                                                 + " DE LA MISMA MANZANA");
                         }
@@ -3258,7 +3258,7 @@ namespace ePlanos
                                                 + String.Format("{0:0.00} A {1:0.00} METROS (",
                                                                 ColDistStart[i][j], ColDistEnd[i][j])
                                                 + "DE " + sS1 + " METROS CON " + sS2 + " CENTIMETROS A "
-                                                + sS3 + " METROS CON " + sPartial + " CENTIMETROS)"
+                                                + sS3 + " METROS CON " + sS4 + " CENTIMETROS)"
                                                 + " COLINDA CON " + m_CallID[ColIdx[i][j]]);
                         }
                         else //UNICAMENTE MANZANAS.
@@ -3267,7 +3267,7 @@ namespace ePlanos
                                                 + String.Format("{0:0.00} A {1:0.00} METROS (",
                                                                 ColDistStart[i][j], ColDistEnd[i][j])
                                                 + "DE " + sS1 + " METROS CON " + sS2 + " CENTIMETROS A "
-                                                + sS3 + " METROS CON " + sPartial + " CENTIMETROS)"
+                                                + sS3 + " METROS CON " + sS4 + " CENTIMETROS)"
                                                 + " COLINDA CON " + m_ManzID[ColIdx[i][j]]);
                         }
                     }
@@ -3833,24 +3833,24 @@ namespace ePlanos
         {
             int     i, j;
             int     nCount;
-            bool    cByLine;
+            bool    bInside;
 
             nCount  =   PolyX.Count;
             j       =   nCount - 1;
-            cByLine =   false;
+            bInside =   false;
             for (i = 0; i < nCount; i++)
             {
                 if (((PolyY[i] < Yp) && (PolyY[j] >= Yp)) || (PolyY[j] < Yp) && (PolyY[i] >= Yp))
                 {
                     if ( (PolyX[i] + (Yp - PolyY[i]) / (PolyY[j] - PolyY[i]) * (PolyX[j] - PolyX[i]) < Xp) )
                     {
-                        cByLine = !cByLine;
+                        bInside = !bInside;
                     }
                 }
                 j   =   i;
             }
 
-            return cByLine;
+            return bInside;
         }
 
         public double PointPolyLineDist(double Xp, double Yp, List<double> PolyX, List<double> PolyY)
@@ -3944,7 +3944,7 @@ namespace ePlanos
             //serán negativos:
             int     nTmp;
             int     i, j;
-            double  nPcount2;
+            double  nSumX;
 
             double  nArea;
 
@@ -3964,8 +3964,8 @@ namespace ePlanos
 
             while (i < nTmp)
             {
-                nPcount2    =   PolyX[j] + PolyX[i];
-                nArea       =   nArea + nPcount2 * (PolyY[j] - PolyY[i]);
+                nSumX       =   PolyX[j] + PolyX[i];
+                nArea       =   nArea + nSumX * (PolyY[j] - PolyY[i]);
                 j           =   i;
                 i           =   i + 1;
             }
