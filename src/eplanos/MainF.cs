@@ -66,8 +66,8 @@ namespace ePlanos
         private ColumnHeader Entity_EntCH;
         private ColumnHeader Entity_CountCH;
         private ListView LayersDXF_EntitiesSelLV;
-        private ColumnHeader columnHeader1;
-        private ColumnHeader columnHeader2;
+        private ColumnHeader EntitySel_EntCH;
+        private ColumnHeader EntitySel_CountCH;
 
         private ContextMenuStrip LayersDXF_LayersCMS;
         private ToolStripMenuItem LayersDXF_Layers_CheckAllMI;
@@ -120,7 +120,7 @@ namespace ePlanos
         private ToolStripButton Mode_InfoTB;
         private Timer MouseWheelTimer;
         private ToolStripMenuItem Tools_CreateDescrPredMI;
-        private ToolStripSeparator toolStripMenuItem1;
+        private ToolStripSeparator Tools_Sep1MI;
         private ToolStripMenuItem LayersDXF_Layers_CheckReqMI;
         private SizeablePanel InfoP;
         private Button Info_CloseB;
@@ -197,7 +197,7 @@ namespace ePlanos
             Mode_InfoMI = new ToolStripMenuItem();
             ToolsMI = new ToolStripMenuItem();
             Tools_CreateDescrPredMI = new ToolStripMenuItem();
-            toolStripMenuItem1 = new ToolStripSeparator();
+            Tools_Sep1MI = new ToolStripSeparator();
             Tools_ExportMI = new ToolStripMenuItem();
             HelpMI = new ToolStripMenuItem();
             Help_AboutMI = new ToolStripMenuItem();
@@ -243,8 +243,8 @@ namespace ePlanos
             LayersDXF_Entities_UnCheckAllMI = new ToolStripMenuItem();
             LayersDXF_EntitiesSelTP = new TabPage();
             LayersDXF_EntitiesSelLV = new ListView();
-            columnHeader1 = new ColumnHeader();
-            columnHeader2 = new ColumnHeader();
+            EntitySel_EntCH = new ColumnHeader();
+            EntitySel_CountCH = new ColumnHeader();
             LayersDXF_EntitiesSelCMS = new ContextMenuStrip(components);
             LayersDXF_EntitiesSel_CheckAllMI = new ToolStripMenuItem();
             LayersDXF_EntitiesSel_UnCheckAllMI = new ToolStripMenuItem();
@@ -436,7 +436,7 @@ namespace ePlanos
             Mode_InfoMI.Click += new EventHandler(this.Mode_InfoMI_Click);
 
             // ToolsMI
-            ToolsMI.DropDownItems.AddRange(new ToolStripItem[] { Tools_CreateDescrPredMI, toolStripMenuItem1, Tools_ExportMI });
+            ToolsMI.DropDownItems.AddRange(new ToolStripItem[] { Tools_CreateDescrPredMI, Tools_Sep1MI, Tools_ExportMI });
             ToolsMI.Enabled = false;
             ToolsMI.Name = "ToolsMI";
             ToolsMI.Size = new Size(90, 20);
@@ -449,8 +449,8 @@ namespace ePlanos
             Tools_CreateDescrPredMI.Text = "Crear &Descripciones de los Predios";
             Tools_CreateDescrPredMI.Click += new EventHandler(this.Tools_CreateDescrPredMI_Click);
 
-            toolStripMenuItem1.Name = "toolStripMenuItem1";
-            toolStripMenuItem1.Size = new Size(293, 6);
+            Tools_Sep1MI.Name = "Tools_Sep1MI";
+            Tools_Sep1MI.Size = new Size(293, 6);
 
             Tools_ExportMI.Name = "Tools_ExportMI";
             Tools_ExportMI.Size = new Size(296, 22);
@@ -775,7 +775,7 @@ namespace ePlanos
 
             // LayersDXF_EntitiesCMS
             LayersDXF_EntitiesCMS.Items.AddRange(new ToolStripItem[] { LayersDXF_Entities_CheckAllMI, LayersDXF_Entities_UnCheckAllMI });
-            LayersDXF_EntitiesCMS.Name = "LayersDXF_LayersCMS";
+            LayersDXF_EntitiesCMS.Name = "LayersDXF_EntitiesCMS";
             LayersDXF_EntitiesCMS.Size = new Size(162, 48);
 
             LayersDXF_Entities_CheckAllMI.Name = "LayersDXF_Entities_CheckAllMI";
@@ -800,7 +800,7 @@ namespace ePlanos
 
             // LayersDXF_EntitiesSelLV
             LayersDXF_EntitiesSelLV.CheckBoxes = true;
-            LayersDXF_EntitiesSelLV.Columns.AddRange(new ColumnHeader[] { columnHeader1, columnHeader2 });
+            LayersDXF_EntitiesSelLV.Columns.AddRange(new ColumnHeader[] { EntitySel_EntCH, EntitySel_CountCH });
             LayersDXF_EntitiesSelLV.ContextMenuStrip = LayersDXF_EntitiesSelCMS;
             LayersDXF_EntitiesSelLV.Dock = DockStyle.Fill;
             LayersDXF_EntitiesSelLV.FullRowSelect = true;
@@ -817,15 +817,15 @@ namespace ePlanos
             LayersDXF_EntitiesSelLV.ItemChecked += new ItemCheckedEventHandler(this.LayersDXF_EntitiesSelLV_ItemChecked);
             LayersDXF_EntitiesSelLV.MouseUp += new MouseEventHandler(this.LayersDXF_EntitiesSelLV_MouseUp);
 
-            columnHeader1.Text = "Entidad";
-            columnHeader1.Width = 200;
-            columnHeader2.Text = "Cantidad";
+            EntitySel_EntCH.Text = "Entidad";
+            EntitySel_EntCH.Width = 200;
+            EntitySel_CountCH.Text = "Cantidad";
 
             // LayersDXF_EntitiesSelCMS
             LayersDXF_EntitiesSelCMS.Items.AddRange(new ToolStripItem[] {
                 LayersDXF_EntitiesSel_CheckAllMI, LayersDXF_EntitiesSel_UnCheckAllMI, LayersDXF_EntitiesSel_Sep1MI,
                 LayersDXF_EntitiesSel_CheckAllAllMI, LayersDXF_EntitiesSel_UnCheckAllAllMI });
-            LayersDXF_EntitiesSelCMS.Name = "LayersDXF_LayersCMS";
+            LayersDXF_EntitiesSelCMS.Name = "LayersDXF_EntitiesSelCMS";
             LayersDXF_EntitiesSelCMS.Size = new Size(282, 98);
 
             LayersDXF_EntitiesSel_CheckAllMI.Name = "LayersDXF_EntitiesSel_CheckAllMI";
