@@ -1609,8 +1609,8 @@ namespace ePlanos
             int                                 nTmpCount;      //Número de puntos temporal.
             int                                 nTmpIdx;        //Índice de colindancia temporal.
             
-            int                                 nCallCount;     //Número de objetos.
-            int                                 nCallIdx;       //Índice del objeto.
+            int                                 nObjCount;      //Número de objetos.
+            int                                 nObjIdx;        //Índice del objeto.
             List<List<Clipper.IntPoint>>      CallPoly;
 
             List<int>                           TmpColType;
@@ -1634,29 +1634,29 @@ namespace ePlanos
                                                         (long)System.Math.Round(1000 * ClipPts[0, i, 1], 0)));
             }
 
-            nCallCount  =   m_PredID.Count;
-            for (nCallIdx = 0; nCallIdx < nCallCount; nCallIdx++)
+            nObjCount   =   m_PredID.Count;
+            for (nObjIdx = 0; nObjIdx < nObjCount; nObjIdx++)
             {
-                if (nCallIdx == ThisPredIdx || m_PredManzIdx[nCallIdx] != ThisManzIdx)
+                if (nObjIdx == ThisPredIdx || m_PredManzIdx[nObjIdx] != ThisManzIdx)
                 {
                     continue;
                 }
 
-                if ((m_PredMinX[nCallIdx] > ClipPtsBB[0, 1, 0]) ||
-                    (m_PredMinY[nCallIdx] > ClipPtsBB[0, 1, 1]) ||
-                    (m_PredMaxX[nCallIdx] < ClipPtsBB[0, 0, 0]) ||
-                    (m_PredMaxY[nCallIdx] < ClipPtsBB[0, 0, 1]))
+                if ((m_PredMinX[nObjIdx] > ClipPtsBB[0, 1, 0]) ||
+                    (m_PredMinY[nObjIdx] > ClipPtsBB[0, 1, 1]) ||
+                    (m_PredMaxX[nObjIdx] < ClipPtsBB[0, 0, 0]) ||
+                    (m_PredMaxY[nObjIdx] < ClipPtsBB[0, 0, 1]))
                 {
                     continue;
                 }
 
-                nTmpCount   =   m_PredX[nCallIdx].Count;
+                nTmpCount   =   m_PredX[nObjIdx].Count;
                 PredPoly    =   new List<List<Clipper.IntPoint>>();
                 PredPoly.Add(new List<Clipper.IntPoint>(nTmpCount));
                 for (i1 = 0; i1 < nTmpCount; i1++)
                 {
-                    PredPoly[0].Add(new Clipper.IntPoint(   (long)Math.Round(1000 * m_PredX[nCallIdx][i1], 0),
-                                                            (long)Math.Round(1000 * m_PredY[nCallIdx][i1], 0)));
+                    PredPoly[0].Add(new Clipper.IntPoint(   (long)Math.Round(1000 * m_PredX[nObjIdx][i1], 0),
+                                                            (long)Math.Round(1000 * m_PredY[nObjIdx][i1], 0)));
                 }
 
                 PredClipPoly    =   new List<List<Clipper.IntPoint>>();
@@ -1668,7 +1668,7 @@ namespace ePlanos
                 if (PredClipPoly.Count > 0)
                 {
                     TmpColType.Add(COLTYPE_PRED);
-                    TmpColIdx.Add(nCallIdx);
+                    TmpColIdx.Add(nObjIdx);
                     TmpColX.Add(new List<List<double>>());
                     TmpColY.Add(new List<List<double>>());
 
@@ -1733,24 +1733,24 @@ namespace ePlanos
                                                         (long)System.Math.Round(1000 * ClipPts[1, i, 1], 0)));
             }
 
-            nCallCount  =   m_CallID.Count;
-            for (nCallIdx = 0; nCallIdx < nCallCount; nCallIdx++)
+            nObjCount   =   m_CallID.Count;
+            for (nObjIdx = 0; nObjIdx < nObjCount; nObjIdx++)
             {
-                if ((m_CallMinX[nCallIdx] > ClipPtsBB[1, 1, 0]) ||
-                    (m_CallMinY[nCallIdx] > ClipPtsBB[1, 1, 1]) ||
-                    (m_CallMaxX[nCallIdx] < ClipPtsBB[1, 0, 0]) ||
-                    (m_CallMaxY[nCallIdx] < ClipPtsBB[1, 0, 1]))
+                if ((m_CallMinX[nObjIdx] > ClipPtsBB[1, 1, 0]) ||
+                    (m_CallMinY[nObjIdx] > ClipPtsBB[1, 1, 1]) ||
+                    (m_CallMaxX[nObjIdx] < ClipPtsBB[1, 0, 0]) ||
+                    (m_CallMaxY[nObjIdx] < ClipPtsBB[1, 0, 1]))
                 {
                     continue;
                 }
                 
-                nTmpCount   =   m_CallX[nCallIdx].Count;
+                nTmpCount   =   m_CallX[nObjIdx].Count;
                 CallPoly    =   new List<List<Clipper.IntPoint>>();
                 CallPoly.Add(new List<Clipper.IntPoint>(nTmpCount));
                 for (i1 = 0; i1 < nTmpCount; i1++)
                 {
-                    CallPoly[0].Add(new Clipper.IntPoint(   (long)Math.Round(1000 * m_CallX[nCallIdx][i1], 0),
-                                                            (long)Math.Round(1000 * m_CallY[nCallIdx][i1], 0)));
+                    CallPoly[0].Add(new Clipper.IntPoint(   (long)Math.Round(1000 * m_CallX[nObjIdx][i1], 0),
+                                                            (long)Math.Round(1000 * m_CallY[nObjIdx][i1], 0)));
                 }
                 LinClipPolyTree =   new Clipper.PolyTree();
                 MyClip.AddPath(ClipPredPoly, Clipper.PolyType.ptClip, true);
@@ -1765,7 +1765,7 @@ namespace ePlanos
                 if (PredClipPoly.Count > 0)
                 {
                     TmpColType.Add(COLTYPE_CALL);
-                    TmpColIdx.Add(nCallIdx);
+                    TmpColIdx.Add(nObjIdx);
                     TmpColX.Add(new List<List<double>>());
                     TmpColY.Add(new List<List<double>>());
 
@@ -1827,31 +1827,31 @@ namespace ePlanos
                                                         (long)System.Math.Round(1000 * ClipPts[2, i, 1], 0)));
             }
 
-            nCallCount  =   m_ManzID.Count;
-            for (nCallIdx = 0; nCallIdx < nCallCount; nCallIdx++)
+            nObjCount   =   m_ManzID.Count;
+            for (nObjIdx = 0; nObjIdx < nObjCount; nObjIdx++)
             {
-                if (nCallIdx == ThisManzIdx)
+                if (nObjIdx == ThisManzIdx)
                 {
                     continue;
                 }
 
 
-                if ((m_ManzMinX[nCallIdx] > ClipPtsBB[2, 1, 0]) ||
-                    (m_ManzMinY[nCallIdx] > ClipPtsBB[2, 1, 1]) ||
-                    (m_ManzMaxX[nCallIdx] < ClipPtsBB[2, 0, 0]) ||
-                    (m_ManzMaxY[nCallIdx] < ClipPtsBB[2, 0, 1]))
+                if ((m_ManzMinX[nObjIdx] > ClipPtsBB[2, 1, 0]) ||
+                    (m_ManzMinY[nObjIdx] > ClipPtsBB[2, 1, 1]) ||
+                    (m_ManzMaxX[nObjIdx] < ClipPtsBB[2, 0, 0]) ||
+                    (m_ManzMaxY[nObjIdx] < ClipPtsBB[2, 0, 1]))
                 {
                     continue;
                 }
 
 
-                nTmpCount   =   m_ManzX[nCallIdx].Count;
+                nTmpCount   =   m_ManzX[nObjIdx].Count;
                 PredPoly    =   new List<List<Clipper.IntPoint>>();
                 PredPoly.Add(new List<Clipper.IntPoint>(nTmpCount));
                 for (i1 = 0; i1 < nTmpCount; i1++)
                 {
-                    PredPoly[0].Add(new Clipper.IntPoint(   (long)Math.Round(1000 * m_ManzX[nCallIdx][i1], 0),
-                                                            (long)Math.Round(1000 * m_ManzY[nCallIdx][i1], 0)));
+                    PredPoly[0].Add(new Clipper.IntPoint(   (long)Math.Round(1000 * m_ManzX[nObjIdx][i1], 0),
+                                                            (long)Math.Round(1000 * m_ManzY[nObjIdx][i1], 0)));
                 }
                 PredClipPoly    =   new List<List<Clipper.IntPoint>>();
                 MyClip.AddPath(ClipPredPoly, Clipper.PolyType.ptClip, true);
@@ -1862,7 +1862,7 @@ namespace ePlanos
                 if (PredClipPoly.Count > 0)
                 {
                     TmpColType.Add(COLTYPE_OTHER);
-                    TmpColIdx.Add(nCallIdx);
+                    TmpColIdx.Add(nObjIdx);
                     TmpColX.Add(new List<List<double>>());
                     TmpColY.Add(new List<List<double>>());
 
