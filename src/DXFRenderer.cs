@@ -745,9 +745,10 @@ namespace ePlanos
             const int TYPE_LINE = 0;
             const int TYPE_ARC = 1;
 
+			StreamReader r = null;
 			try
 			{
-				StreamReader r = new StreamReader(m_sCurvesFileName);
+				r = new StreamReader(m_sCurvesFileName);
 				if (r == null)
 					return;
 
@@ -778,16 +779,16 @@ namespace ePlanos
 					{
 						sLine = r.ReadLine(); if (sLine == null) { ClearCurves(); paFields = null; r.Close(); r.Dispose(); r = null; return; }
 						paFields = sLine.Split(FIELDS_SEP, StringSplitOptions.RemoveEmptyEntries);
-						if (paFields.Length < 1) { paFields = null; r.Close(); r.Dispose(); r = null; return; }
-						if (!Int32.TryParse(paFields[0], out nSubCurveType)) { paFields = null; r.Close(); r.Dispose(); r = null; return; }
+						if (paFields.Length < 1) { ClearCurves(); paFields = null; r.Close(); r.Dispose(); r = null; return; }
+						if (!Int32.TryParse(paFields[0], out nSubCurveType)) { ClearCurves(); paFields = null; r.Close(); r.Dispose(); r = null; return; }
 
 						if (nSubCurveType == TYPE_LINE)
 						{
-							if (paFields.Length != 5) { paFields = null; r.Close(); r.Dispose(); r = null; return; }
+							if (paFields.Length != 5) { ClearCurves(); paFields = null; r.Close(); r.Dispose(); r = null; return; }
 							if ((!Double.TryParse(paFields[1], out x1)) ||
 								(!Double.TryParse(paFields[2], out y1)) ||
 								(!Double.TryParse(paFields[3], out x2)) ||
-								(!Double.TryParse(paFields[4], out y2))) { paFields = null; r.Close(); r.Dispose(); r = null; return; }
+								(!Double.TryParse(paFields[4], out y2))) { ClearCurves(); paFields = null; r.Close(); r.Dispose(); r = null; return; }
 
 							m_nCurveTypes.Add(nSubCurveType);
 							m_bCurveStart.Add((k == 0) ? true : false);
@@ -803,12 +804,12 @@ namespace ePlanos
 						}
 						else if (nSubCurveType == TYPE_ARC)
 						{
-							if (paFields.Length != 6) { paFields = null; r.Close(); r.Dispose(); r = null; return; }
+							if (paFields.Length != 6) { ClearCurves(); paFields = null; r.Close(); r.Dispose(); r = null; return; }
 							if ((!Double.TryParse(paFields[1], out ox)) ||
 								(!Double.TryParse(paFields[2], out oy)) ||
 								(!Double.TryParse(paFields[3], out rr)) ||
 								(!Double.TryParse(paFields[4], out a1)) ||
-								(!Double.TryParse(paFields[5], out a2))) { paFields = null; r.Close(); r.Dispose(); r = null; return; }
+								(!Double.TryParse(paFields[5], out a2))) { ClearCurves(); paFields = null; r.Close(); r.Dispose(); r = null; return; }
 
 							m_nCurveTypes.Add(nSubCurveType);
 							m_bCurveStart.Add((k == 0) ? true : false);
@@ -825,7 +826,7 @@ namespace ePlanos
 						else
 						{
 							// Si no es línea ni arco, es que no se reconoce y se devuelve el problema...
-							paFields = null; r.Close(); r.Dispose(); r = null; return; 
+							ClearCurves(); paFields = null; r.Close(); r.Dispose(); r = null; return; 
 						}
 					}
 				}
@@ -834,7 +835,11 @@ namespace ePlanos
 			}
 			catch (Exception )
 			{
-				Close();
+				ClearCurves();
+			}
+			finally
+			{
+				if (r != null) r.Dispose();
 			}
 		}
 		public void ClearCurves()

@@ -128,6 +128,21 @@ namespace ePlanos.Tests
             Rend.LoadCurves();
             Rend.ClearCurves();
             Assert.Equal(0, RedPixels(DP));
+
+            // Un archivo vacío queda libre; un subcurve que no se reconoce tras otro válido no deja curvas a medias:
+            string sCrv = Rend.m_sCurvesFileName;
+            Rend.m_sCurvesFileName = Path.Combine(sDir, "malo.crv");
+            File.WriteAllText(Rend.m_sCurvesFileName, "");
+            Rend.LoadCurves();
+            File.WriteAllLines(Rend.m_sCurvesFileName, new[] { "1", "2", File.ReadAllLines(sCrv)[2], "9" });
+            Rend.LoadCurves();
+            Assert.Equal(0, RedPixels(DP));
+
+            // Un archivo que otro programa tiene abierto no cierra el plano:
+            Rend.m_sCurvesFileName = sCrv;
+            using (new FileStream(sCrv, FileMode.Open, FileAccess.Read, FileShare.None))
+                Rend.LoadCurves();
+            Assert.True(Rend.IsOpen());
         }
 
         private static int RedPixels(DrawPanel DP)
