@@ -1483,23 +1483,32 @@ namespace ePlanos
 
 			// Ahora, leo el archivo ASCII que obtuve, y lo paso a FileName
 			// saltándome las 2 primeras líneas. Ambos en ascii:
-			StreamReader r = new StreamReader(sTemp, Encoding.GetEncoding(1252));
-			StreamWriter w = new StreamWriter(FileName, false, Encoding.GetEncoding(1252));
+			StreamReader r = null;
+			StreamWriter w = null;
+			try
+			{
+				r = new StreamReader(sTemp, Encoding.GetEncoding(1252));
+				w = new StreamWriter(FileName, false, Encoding.GetEncoding(1252));
 
-			string sLine;
-			sLine = r.ReadLine();
-			sLine = r.ReadLine(); // <-- normalmente son 2... pero no siempre.
-			while ((sLine = r.ReadLine()) != null)
-				w.WriteLine(sLine);
+				string sLine;
+				sLine = r.ReadLine();
+				sLine = r.ReadLine(); // <-- normalmente son 2... pero no siempre.
+				while ((sLine = r.ReadLine()) != null)
+					w.WriteLine(sLine);
 
-			r.Close();
-			r.Dispose();
-			r = null;
-			w.Close();
-			w.Dispose();
-			w = null;
-
-			File.Delete(sTemp);
+				r.Close();
+				r.Dispose();
+				r = null;
+				w.Close();
+				w.Dispose();
+				w = null;
+			}
+			finally
+			{
+				if (r != null) r.Dispose();
+				if (w != null) w.Dispose();
+				File.Delete(sTemp);
+			}
 
 			DXFD = null;
 		}

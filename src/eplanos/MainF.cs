@@ -1624,9 +1624,15 @@ namespace ePlanos
             {
                 Enabled = false;
                 Cursor = Cursors.WaitCursor;
-                m_DXFRend.Export(ExportSD.FileName);
-                Enabled = true;
-                Cursor = Cursors.Default;
+                try
+                {
+                    m_DXFRend.Export(ExportSD.FileName);
+                }
+                finally
+                {
+                    Enabled = true;
+                    Cursor = Cursors.Default;
+                }
             }
         }
 

@@ -166,6 +166,11 @@ namespace ePlanos.Tests
             Assert.Equal(Plano.X0, Exported.GetMinX());
             Assert.Equal(Plano.Y0 + 23, Exported.GetMaxY());
             Assert.Equal(new[] { "40.00" }, DXF.Texts.Where(T => T.Layer.Name == "COTAS").Select(T => T.Value));
+
+            // Un destino que otro programa tiene abierto: el error sale, y no quedan el temporal ni archivos abiertos:
+            using (new FileStream(sOut, FileMode.Open, FileAccess.Read, FileShare.None))
+                Assert.Throws<IOException>(() => Rend.Export(sOut));
+            Assert.False(File.Exists(sOut + "_"));
         }
     }
 }
