@@ -543,7 +543,7 @@ namespace ePlanos
             {
                 m_ManzID.Add("");
             }
-            NormalizePolygons( m_PredX, m_PredY);
+            NormalizePolygons( m_ManzX, m_ManzY);
 
 
 
