@@ -2234,13 +2234,13 @@ namespace ePlanos
                     {
                         ColRelDist1[nTmpCount]    =   ColRelDist2[nTmpCount - 1];
                     }
+                }
 
-                    if (nTmpCount == (count - 1))
+                if (nTmpCount == (count - 1))
+                {
+                    if (ColRelDist2[nTmpCount] > ThisSegD - (2 * TolDistBuffer))
                     {
-                        if (ColRelDist2[nTmpCount] > ThisSegD - (2 * TolDistBuffer))
-                        {
-                            ColRelDist2[nTmpCount]    =   ThisSegD;
-                        }
+                        ColRelDist2[nTmpCount]    =   ThisSegD;
                     }
                 }
             }
