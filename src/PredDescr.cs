@@ -2888,8 +2888,8 @@ namespace ePlanos
             }
             else
             {
-                j       =   (int)Math.Floor(Area);
-                n       =   (int)Math.Round(100 * (Area - Math.Floor(Area)), 0);
+                j       =   (int)Math.Floor(Math.Round(Area, 2));
+                n       =   (int)Math.Round(100 * (Math.Round(Area, 2) - j), 0);
                 sS1     =   txNumalet.ToCustomCardinal(j).ToUpper();
                 sS2     =   txNumalet.ToCustomCardinal(n).ToUpper();
 
@@ -2898,8 +2898,8 @@ namespace ePlanos
 
 
 
-                j       =   (int)Math.Floor(Perimeter);
-                n       =   (int)Math.Round(100 * (Perimeter - Math.Floor(Perimeter)), 0);
+                j       =   (int)Math.Floor(Math.Round(Perimeter, 2));
+                n       =   (int)Math.Round(100 * (Math.Round(Perimeter, 2) - j), 0);
                 sS1     =   txNumalet.ToCustomCardinal(j).ToUpper();
                 sS2     =   txNumalet.ToCustomCardinal(n).ToUpper();
                 TxtWriter.WriteLine("PERIMETRO = " + String.Format("{0:0.00}", Perimeter)
@@ -2978,8 +2978,8 @@ namespace ePlanos
                     }
                     else
                     {
-                        j       =   (int)Math.Floor(SegLen[i]);
-                        n       =   (int)Math.Round(100 * (SegLen[i] - Math.Floor(SegLen[i])), 0);
+                        j       =   (int)Math.Floor(Math.Round(SegLen[i], 2));
+                        n       =   (int)Math.Round(100 * (Math.Round(SegLen[i], 2) - j), 0);
                         sS1     =   txNumalet.ToCustomCardinal(j).ToUpper();
                         sS2     =   txNumalet.ToCustomCardinal(n).ToUpper();
                         TxtWriter.WriteLine("LADO " + String.Format("{0:0}", (i + 1))
@@ -3045,8 +3045,8 @@ namespace ePlanos
                         }
                         else
                         {
-                            j       =   (int)Math.Floor(Curve_Len[i]);
-                            n       =   (int)Math.Round(100 * (Curve_Len[i] - Math.Floor(Curve_Len[i])), 0);
+                            j       =   (int)Math.Floor(Math.Round(Curve_Len[i], 2));
+                            n       =   (int)Math.Round(100 * (Math.Round(Curve_Len[i], 2) - j), 0);
                             sS1     =   txNumalet.ToCustomCardinal(j).ToUpper();
                             sS2     =   txNumalet.ToCustomCardinal(n).ToUpper();
                             TxtWriter.WriteLine("CURVA " + String.Format("{0:0}", (i + 1)) 
@@ -3089,8 +3089,8 @@ namespace ePlanos
                             }
                             else
                             {
-                                l       =   (int)Math.Floor(Curve_SubLen[i][j]);
-                                n       =   (int)Math.Round(100 * (Curve_SubLen[i][j] - Math.Floor(Curve_SubLen[i][j])), 0);
+                                l       =   (int)Math.Floor(Math.Round(Curve_SubLen[i][j], 2));
+                                n       =   (int)Math.Round(100 * (Math.Round(Curve_SubLen[i][j], 2) - l), 0);
                                 sS1     =   txNumalet.ToCustomCardinal(l).ToUpper();
                                 sS2     =   txNumalet.ToCustomCardinal(n).ToUpper();
                                 TxtWriter.WriteLine("\t" + "PARTE " + String.Format("{0:0}", (j + 1)) 
@@ -3161,8 +3161,8 @@ namespace ePlanos
                     }
                     else
                     {
-                        j       =   (int)Math.Floor(SegLen[i]);
-                        n       =   (int)Math.Round(100 * (SegLen[i] - Math.Floor(SegLen[i])), 0);
+                        j       =   (int)Math.Floor(Math.Round(SegLen[i], 2));
+                        n       =   (int)Math.Round(100 * (Math.Round(SegLen[i], 2) - j), 0);
                         sS1     =   txNumalet.ToCustomCardinal(j).ToUpper();
                         sS2     =   txNumalet.ToCustomCardinal(n).ToUpper();
                         TxtWriter.WriteLine("LADO " + String.Format("{0:0}", (i + 1))
@@ -3232,13 +3232,13 @@ namespace ePlanos
 
 
 
-                        l       =   (int)Math.Floor(ColDistStart[i][j]);
-                        n       =   (int)Math.Round(100 * (ColDistStart[i][j] - Math.Floor(ColDistStart[i][j])), 0);
+                        l       =   (int)Math.Floor(Math.Round(ColDistStart[i][j], 2));
+                        n       =   (int)Math.Round(100 * (Math.Round(ColDistStart[i][j], 2) - l), 0);
                         sS1     =   txNumalet.ToCustomCardinal(l).ToUpper();
                         sS2     =   txNumalet.ToCustomCardinal(n).ToUpper();
 
-                        m       =   (int)Math.Floor(ColDistEnd[i][j]);
-                        p       =   (int)Math.Round(100 * (ColDistEnd[i][j] - Math.Floor(ColDistEnd[i][j])), 0);
+                        m       =   (int)Math.Floor(Math.Round(ColDistEnd[i][j], 2));
+                        p       =   (int)Math.Round(100 * (Math.Round(ColDistEnd[i][j], 2) - m), 0);
                         sS3     =   txNumalet.ToCustomCardinal(m).ToUpper();
                         sS4     =   txNumalet.ToCustomCardinal(p).ToUpper();
 
@@ -3310,8 +3310,8 @@ namespace ePlanos
                         }
                         else
                         {
-                            l       =   (int)Math.Floor(Chain_Dist[n]);
-                            p       =   (int)Math.Round(100 * (Chain_Dist[n] - Math.Floor(Chain_Dist[n])), 0);
+                            l       =   (int)Math.Floor(Math.Round(Chain_Dist[n], 2));
+                            p       =   (int)Math.Round(100 * (Math.Round(Chain_Dist[n], 2) - l), 0);
                             sS1     =   txNumalet.ToCustomCardinal(l).ToUpper();
                             sS2     =   txNumalet.ToCustomCardinal(p).ToUpper();
 
@@ -3330,8 +3330,8 @@ namespace ePlanos
                         }
                         else
                         {
-                            l       =   (int)Math.Floor(Chain_Dist[n]);
-                            p       =   (int)Math.Round(100 * (Chain_Dist[n] - Math.Floor(Chain_Dist[n])), 0);
+                            l       =   (int)Math.Floor(Math.Round(Chain_Dist[n], 2));
+                            p       =   (int)Math.Round(100 * (Math.Round(Chain_Dist[n], 2) - l), 0);
                             sS1     =   txNumalet.ToCustomCardinal(l).ToUpper();
                             sS2     =   txNumalet.ToCustomCardinal(p).ToUpper();
                             TxtWriter.WriteLine("\t" + "LADO " + String.Format("{0:0}", Chain_ColStartIdx[n] + 1) 
@@ -3349,8 +3349,8 @@ namespace ePlanos
                         }
                         else
                         {
-                            l       =   (int)Math.Floor(Chain_Dist[n]);
-                            p       =   (int)Math.Round(100 * (Chain_Dist[n] - Math.Floor(Chain_Dist[n])), 0);
+                            l       =   (int)Math.Floor(Math.Round(Chain_Dist[n], 2));
+                            p       =   (int)Math.Round(100 * (Math.Round(Chain_Dist[n], 2) - l), 0);
                             sS1     =   txNumalet.ToCustomCardinal(l).ToUpper();
                             sS2     =   txNumalet.ToCustomCardinal(p).ToUpper();
                             TxtWriter.WriteLine("\t" + "LINEA QUEBRADA: " + String.Format("{0:0.00}", Chain_Dist[n]) 
@@ -3387,8 +3387,8 @@ namespace ePlanos
                         }
                         else
                         {
-                            l       =   (int)Math.Floor(Chain_Dist[n]);
-                            p       =   (int)Math.Round(100 * (Chain_Dist[n] - Math.Floor(Chain_Dist[n])), 0);
+                            l       =   (int)Math.Floor(Math.Round(Chain_Dist[n], 2));
+                            p       =   (int)Math.Round(100 * (Math.Round(Chain_Dist[n], 2) - l), 0);
                             sS1     =   txNumalet.ToCustomCardinal(l).ToUpper();
                             sS2     =   txNumalet.ToCustomCardinal(p).ToUpper();
                             TxtWriter.WriteLine("\t" + "LINEA CURVA: " + String.Format("{0:0.00}", Chain_Dist[n]) 

@@ -72,6 +72,21 @@ namespace ePlanos.Tests
             Assert.Contains("SUPERFICIE = 400.00 (CUATROCIENTOS PUNTO CERO) METROS CUADRADOS.", sA1);
             Assert.Contains("PERIMETRO = 80.00 METROS (OCHENTA METROS CON CERO CENTIMETROS).", sA1);
             Assert.Contains("20.00 METROS (VEINTE METROS CON CERO CENTIMETROS), RUMBO", sA1);
+
+            // Un lado de 19.996 se redondea a 20.00 también en palabras:
+            DxfText d = new DxfText();
+            d.LwPoly("PREDIOS", true, 0, 0, 19.996, 0, 19.996, 10, 0, 10);
+            d.LwPoly("MANZANAS", true, 0, 0, 19.996, 0, 19.996, 10, 0, 10);
+            d.Text("PREDIOS_ID", 10, 5, "1");
+            d.Text("MANZANAS_ID", 2, 8, "MZ-C");
+            d.Line("CALLES", -10, -5, 30, -5);
+            d.Text("CALLES_ID", 10, -4.5, "AV. HIDALGO");
+            sDir = Plano.NewWorkDir();
+            sFile = Path.Combine(sDir, "plano.dxf");
+            File.WriteAllText(sFile, d.End(), Encoding.GetEncoding(1252));
+            Describe(Cfg, Plano.Open(Cfg, sFile), sFile).Close();
+            Assert.Contains("LADO 1 (VERTICES 1-2): 20.00 METROS (VEINTE METROS CON CERO CENTIMETROS), RUMBO",
+                Read(Path.Combine(sDir, "plano", "MZ-C_1.txt")));
         }
 
         [Fact]
