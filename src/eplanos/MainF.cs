@@ -3763,12 +3763,18 @@ namespace ePlanos
                 return;
             }
 
-            DDlg.Process();
-            DDlg.Close();
-            DDlg = null;
+            try
+            {
+                DDlg.Process();
+            }
+            finally
+            {
+                DDlg.Close();
+                DDlg = null;
 
-            Enabled = true;
-            Cursor = Cursors.Default;
+                Enabled = true;
+                Cursor = Cursors.Default;
+            }
         }
         #endregion
 

@@ -57,6 +57,23 @@ namespace ePlanos.Tests
             Assert.Contains("INICIAL: 270.00°, MAGNITUD: 90.00°", sB2);
             string sA2 = Read(Path.Combine(sOut, "MZ-A_2.txt"));
             Assert.Contains("\tAL ESTE EN DIRECCION N 90°00'00.0'' E:\n\t\tCOLINDA CON CALLE JUAREZ", sA2.Replace("\r", ""));
+
+            // Desde la ventana, con una descripción abierta en otro programa: el error sale y la ventana vuelve a habilitarse.
+            using (MainF MF = new MainF())
+            using (new FileStream(Path.Combine(sOut, "MZ-A_1.txt"), FileMode.Open, FileAccess.Read, FileShare.None))
+            {
+                foreach (string sCB in new[] { "LayersReq_PredCB", "LayersReq_PredIDCB", "LayersReq_ManzCB", "LayersReq_ManzIDCB", "LayersReq_CallCB", "LayersReq_CallIDCB" })
+                {
+                    Plano.Get<System.Windows.Forms.ComboBox>(MF, sCB).Items.AddRange(new object[] { "", "capa" });
+                    Plano.Get<System.Windows.Forms.ComboBox>(MF, sCB).SelectedIndex = 1;
+                }
+                Plano.Set(MF, "m_CfgMgr", Cfg);
+                Plano.Set(MF, "m_DXFRend", Plano.Open(Cfg, sFile));
+                Plano.Set(MF, "m_sDXFFileName", sFile);
+                Plano.Set(MF, "m_ReqLayerIdxs", Plano.ReqLayers());
+                Assert.IsType<IOException>(Assert.Throws<System.Reflection.TargetInvocationException>(() => Plano.Call(MF, "DoCreateDescrPred")).InnerException);
+                Assert.True(MF.Enabled);
+            }
         }
 
         [Fact]
